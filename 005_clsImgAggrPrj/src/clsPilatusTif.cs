@@ -68,8 +68,6 @@ namespace clsImgAggrPrj
 
             m_arrIFDInfo.Clear();
             SetIFDTag();
-
-            InitData();
         
             // This builds the IFD from the copied fields, with an empty model and description.
             SetIFDInfo(Width, Height, (int)Offset, DataByte, "", DataType, "", 0);
