@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Windows.Forms;
 
 namespace clsImgAggrPrj
 {
@@ -46,6 +47,47 @@ namespace clsImgAggrPrj
                 return false;
             }
         }
+
+        #region メッセージ表示
+        public enum MsgType
+        {
+            Error,
+            Question,
+        }
+
+        /// <summary>
+        /// メッセージ表示 (kind は MessageBoxButtons の値)
+        /// </summary>
+        public static DialogResult showMsg(string sMsg, int iKind = 0)
+        {
+            MessageBoxButtons btn = (MessageBoxButtons)iKind;
+            MessageBoxIcon icon = MessageBoxIcon.Warning;
+            if (btn == MessageBoxButtons.YesNo || btn == MessageBoxButtons.YesNoCancel)
+            {
+                icon = MessageBoxIcon.Question;
+            }
+            return MessageBox.Show(sMsg, " ", btn, icon);
+        }
+
+        public static DialogResult showMsg(string sMsg, MessageBoxButtons btn)
+        {
+            return showMsg(sMsg, (int)btn);
+        }
+
+        public static DialogResult showMsg(string sMsg, MessageBoxIcon icon)
+        {
+            return MessageBox.Show(sMsg, " ", MessageBoxButtons.OK, icon);
+        }
+
+        public static DialogResult showMsg(string sMsg, MsgType emType)
+        {
+            if (emType == MsgType.Question)
+            {
+                return showMsg(sMsg, MessageBoxButtons.YesNo);
+            }
+            return MessageBox.Show(sMsg, " ", MessageBoxButtons.OK, MessageBoxIcon.Error);
+        }
+        #endregion
 
         public static string getFileNameWithoutExtension(string sFile)
         {

@@ -1,0 +1,67 @@
+using System;
+using System.IO;
+using System.Xml.Serialization;
+
+namespace clsImgAggrPrj
+{
+    #region システム情報 (clsSystemConfig)
+    /// <summary>
+    /// システム情報 (system.xml)
+    /// </summary>
+    [XmlRoot("system")]
+    public class clsSystemConfig
+    {
+        [XmlElement("debug")]
+        public string Debug { get; set; } = "";
+
+        [XmlElement("sys_log_path")]
+        public string SysLogPath { get; set; } = "";
+    }
+    #endregion
+
+    #region システム設定処理 (clsConfigProcess)
+    /// <summary>
+    /// Loads the suite's system settings, system.xml, from the program's folder.
+    /// </summary>
+    public partial class clsConfigProcess
+    {
+        private const string SYSTEM_FILE_NAME = "system.xml";
+
+        public clsSystemConfig SYSTEM_INFO = new clsSystemConfig();
+
+        public string ErrMsg { get; private set; } = "";
+
+        public string ErrTrace { get; private set; } = "";
+
+        /// <summary>
+        /// システム情報の読込 (フォルダなら system.xml を読む)
+        /// </summary>
+        public bool loadSystem(string sPath)
+        {
+            string sFile = Directory.Exists(sPath) ? Path.Combine(sPath, SYSTEM_FILE_NAME) : sPath;
+
+            ErrMsg = "";
+            ErrTrace = "";
+            if (!File.Exists(sFile))
+            {
+                ErrMsg = "Error: File does not exist.\r\n[" + sFile + "]";
+                return false;
+            }
+            try
+            {
+                using (FileStream fs = new FileStream(sFile, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+                {
+                    SYSTEM_INFO = (clsSystemConfig)new XmlSerializer(typeof(clsSystemConfig)).Deserialize(fs);
+                }
+                return true;
+            }
+            catch (Exception ex)
+            {
+                ErrMsg = ex.Message;
+                ErrTrace = ex.StackTrace;
+                return false;
+            }
+        }
+    }
+    #endregion
+}
