@@ -1,7 +1,7 @@
 #!/bin/bash
 # The one command of the suite: installs what the build, the programs and the tests need,
 # builds every project of Suite.slnx, and runs every test under mono (and Xvfb for the forms).
-set -e
+set -e -o pipefail
 cd "$(dirname "$0")"
 
 PKGS="mono-complete xvfb xauth libgdiplus libpython3.11 python3-numpy python3-h5py python3-matplotlib"
@@ -21,5 +21,23 @@ dotnet build Suite.slnx -nologo -v q
 
 export MONO_IOMAP=all
 RUNNER="$HOME/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
-TESTS=$(ls tests/*/bin/Debug/*.Tests.dll)
-xvfb-run -a -s "-screen 0 1280x1024x24" mono "$RUNNER" $TESTS -parallel none -noshadow
+# Each test assembly runs in its own mono process (pythonnet and the forms keep process-wide state).
+PASSED=0; FAILED=0; RC=0
+for dll in tests/*/bin/Debug/*.Tests.dll; do
+    LOG=$(mktemp)
+    xvfb-run -a -s "-screen 0 1280x1024x24" mono "$RUNNER" "$dll" -parallel none -noshadow 2>&1 | tee "$LOG" || RC=1
+    SUMMARY=$(grep -E "Total: [0-9]+, Errors: [0-9]+, Failed: [0-9]+, Skipped: [0-9]+" "$LOG" | tail -1)
+    if [ -z "$SUMMARY" ]; then
+        RC=1; FAILED=$((FAILED + 1))
+    else
+        T=$(echo "$SUMMARY" | sed -E 's/.*Total: ([0-9]+).*/\1/')
+        E=$(echo "$SUMMARY" | sed -E 's/.*Errors: ([0-9]+).*/\1/')
+        F=$(echo "$SUMMARY" | sed -E 's/.*Failed: ([0-9]+).*/\1/')
+        S=$(echo "$SUMMARY" | sed -E 's/.*Skipped: ([0-9]+).*/\1/')
+        PASSED=$((PASSED + T - F - S)); FAILED=$((FAILED + F + E))
+        [ $((F + E)) -gt 0 ] && RC=1
+    fi
+    rm -f "$LOG"
+done
+echo "$PASSED passed, $FAILED failed"
+exit $RC
