@@ -9,7 +9,7 @@ namespace FileManager
     /// Shared static helpers for counting text, path handling, input checks, message boxes and file
     /// listing.
     /// </summary>
-    public static class clsCommonUtil
+    public static partial class clsCommonUtil
     {
         /// <summary>数え数字文字列取得</summary>
         public static string GetCountNumStr(int iNum, string sSingle, string sMulti)
@@ -36,12 +36,6 @@ namespace FileManager
             return GetCountNumStr(fileNum, "file", "files");
         }
 
-        /// <summary>ファイル名取得</summary>
-        public static string GetFileName(string path)
-        {
-            return System.IO.Path.GetFileName(path);
-        }
-
         /// <summary>拡張子抜きのファイル名取得</summary>
         public static string GetFileNameWithoutExtension(string file)
         {
@@ -60,52 +54,6 @@ namespace FileManager
 
             // Example: "C:\data\a.txt" gives "C:\data\" plus "a", that is "C:\data\a".
             return CheckPathEnd(sDir) + sFileName;
-        }
-
-        /// <summary>メモリー情報文字列取得</summary>
-        public static string GetMemoryInfo()
-        {
-            // .NET で確保しているメモリ量 を調べます
-            return string.Format("{0:#,0}", GC.GetTotalMemory(true));
-        }
-
-        /// <summary>ディレクトリ入力チェック</summary>
-        public static bool CheckEntryPath(string path, ref string retErr)
-        {
-            bool bRet = true;
-
-            retErr = "";
-
-            // Leading and trailing blanks are ignored, so a path of only spaces counts as not
-            // entered. A null path throws here.
-            string sInput = path.Trim();
-            if (0 == sInput.Length)
-            {
-                bRet = false;
-                retErr = "- Please enter the path.";
-            }
-            else
-            {
-                // Only an existing directory passes; an existing file path is rejected.
-                if (!CheckDirExists(sInput))
-                {
-                    bRet = false;
-                    retErr = "- Input path is invalid.";
-                }
-            }
-
-            return bRet;
-        }
-
-        /// <summary>指定パスの存在チェック</summary>
-        public static bool CheckDirExists(string path)
-        {
-            if (false == System.IO.Directory.Exists(path))
-            {
-                return false;
-            }
-
-            return true;
         }
 
         /// <summary>ディレクトリーパス取得</summary>
@@ -130,73 +78,15 @@ namespace FileManager
             if (0 < path.Length)
             {
                 string sEnd = path.Substring(path.Length - 1, 1);
-                if (!sEnd.Equals(@"\"))
+                if (!sEnd.Equals(System.IO.Path.DirectorySeparatorChar.ToString()))
                 {
-                    path += @"\";
+                    path += System.IO.Path.DirectorySeparatorChar;
                 }
             }
 
             return path;
         }
 
-        /// <summary>ファイル名の使用禁止文字存在チェック</summary>
-        public static bool CheckFileSpel(string file, ref string retErr)
-        {
-            bool bRet = true;
-
-            retErr = "";
-
-            List<string> list = new List<string>();
-
-            // The class also matches "=" and any whitespace, not only the characters Windows
-            // forbids in names.
-            Regex r = new Regex("[=\\s\\\\/:\\*\\?\\\"<>\\|]", RegexOptions.IgnoreCase);
-            for (Match m = r.Match(file); m.Success; m = m.NextMatch())
-            {
-                // 不正な文字が見つかった
-                bRet = false;
-
-                string sFind = m.Value;
-                // This compares with a plain space, so the label can be reached by an ordinary
-                // space as well.
-                if (sFind.Equals(" "))
-                {
-                    sFind = "full-width space";
-                }
-
-                int iExist = -1;
-                // Each bad character is listed once, in order of first appearance, e.g. "a b?c d"
-                // gives " , ?".
-                for (int i = 0; i < list.Count; i++)
-                {
-                    if (sFind.Equals(list[i]))
-                    {
-                        iExist = i;
-                        break;
-                    }
-                }
-
-                if (iExist < 0)
-                {
-                    list.Add(sFind);
-                }
-            }
-
-            if (0 < list.Count)
-            {
-                for (int i = 0; i < list.Count; i++)
-                {
-                    if (0 < i)
-                    {
-                        retErr += ", ";
-                    }
-
-                    retErr += list[i];
-                }
-            }
-
-            return bRet;
-        }
         /// <summary>メッセージ表示</summary>
         public static DialogResult ShowMsg(string msg, int kind = 0)
         {
@@ -234,41 +124,6 @@ namespace FileManager
             sCaption = " ";
 
             return MessageBox.Show(msg, sCaption, btn, icon);
-        }
-
-        /// <summary>ファイルリスト取得</summary>
-        public static bool GetFileList(string sPath, string sSearchPattern, ref string[] retFile, ref string retErr)
-        {
-            bool bRet = false;
-            retFile = null;
-            retErr = "";
-
-            try
-            {
-                // Only the top folder is searched; any failure returns false with the message and
-                // leaves retFile null.
-                retFile = System.IO.Directory.GetFiles(sPath, sSearchPattern, System.IO.SearchOption.TopDirectoryOnly);
-
-                // Natural order puts "2" before "10" so numbering follows the order a user sees in
-                // Explorer.
-                Array.Sort(retFile, new LogicalStringComparer());
-
-                bRet = true;
-            }
-            catch (Exception e)
-            {
-                bRet = false;
-                retErr = e.Message;
-            }
-
-            return bRet;
-        }
-
-        /// <summary>ファイルの拡張子取得</summary>
-        public static string GetFileExtension(string file)
-        {
-            System.IO.FileInfo fileInfo = new System.IO.FileInfo(file);
-            return fileInfo.Extension;
         }
 
         /// <summary>ファイルリスト取得</summary>
@@ -325,27 +180,6 @@ namespace FileManager
             }
 
             return bRet;
-        }
-
-        /// <summary>数の0詰め文字列取得</summary>
-        public static string ConvStrNumDigits(int iDigit, long lNum)
-        {
-            string sRet = "";
-
-            string sNum = lNum.ToString();
-            // A number with more digits than iDigit gives an empty string, which the caller puts
-            // straight into the name.
-            if (sNum.Length <= iDigit)
-            {
-                string sZero = GetZeroStr(iDigit);
-                sNum = string.Format("{0}{1}", sZero, sNum);
-                int iLen = sNum.Length;
-                // Padding then cutting from the right keeps exactly iDigit characters, e.g. 3
-                // digits of 7 gives "007".
-                sRet = sNum.Substring(iLen - iDigit, iDigit);
-            }
-
-            return sRet;
         }
 
         /// <summary>0の文字指定桁数作成</summary>

@@ -3,6 +3,19 @@ using System.Collections.Generic;
 
 namespace FileManager
 {
+    // The modes and results of a run (as in clsFileManageFunc.2.cs, which is out of the build).
+    public enum emCopyMode
+    {
+        None  = 9,
+        Copy  = 0,
+        Rename= 1,
+    }
+    public enum emResultState
+    {
+        None,
+        Success,
+        Error
+    }
     /// <summary>
     /// Copies the target files to numbered names in the output folder and, in rename mode, removes
     /// the sources afterwards.

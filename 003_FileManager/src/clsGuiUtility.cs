@@ -8,11 +8,10 @@ namespace FileManager
     /// <summary>
     /// Win32 message helpers and shared event handlers for Windows Forms controls.
     /// </summary>
-    class clsGuiUtil
+    partial class clsGuiUtil
     {
         #region APIの定義
         //メッセージ
-        public const int WM_SETREDRAW = 0x0B; //WM_SETREDRAWメッセージID
 
         //定義値
         const int WM_SYSCOMMAND = 0x0112; //システムコマンドメッセージID
@@ -55,31 +54,6 @@ namespace FileManager
             }
         }
 
-        public static void control_Enter(object sender, EventArgs e)
-        {
-            Control control = (Control)sender;
-            control.BackColor = Color.LemonChiffon;
-        }
-
-        public static void control_Leave(object sender, EventArgs e)
-        {
-            Control control = (Control)sender;
-            control.BackColor = Color.FromKnownColor(KnownColor.Window);
-        }
-
-        public static void control_DragEnter(object sender, DragEventArgs e)
-        {
-            if (e.Data.GetDataPresent(DataFormats.FileDrop))
-            {
-                
-                e.Effect = DragDropEffects.Copy;
-            }
-            else
-            {
-                e.Effect = DragDropEffects.None;
-            }
-        }
-
         public static void dgv_Leave(object sender, EventArgs e)
         {
             dgv_ClearSelection((DataGridView)sender);
@@ -111,19 +85,6 @@ namespace FileManager
                     dg.Rows.Clear();
                 }
             }
-        }
-
-        public static void ntb_Leave(object sender, EventArgs e)
-        {
-            NumericUpDown ctrl = (NumericUpDown)sender;
-            if (0 == ctrl.Text.Trim().Length)
-            {
-                // An emptied box would show blank while Value stays unchanged; writing Value back
-                // keeps the two in step.
-                ctrl.Text = ctrl.Value.ToString();
-            }
-
-            control_Leave(sender, e);
         }
 
         /// <summary>
@@ -212,66 +173,6 @@ namespace FileManager
                     lst.Items.Add(sFile);
                 }
             }
-        }
-
-        /// <summary> フォルダ選択 </summary>
-        public static void SelectFolder(string sInit, ref string retPath)
-        {
-            // A cancelled dialog leaves the initial path as the result.
-            retPath = sInit;
-
-            FolderBrowserDialog sf = new FolderBrowserDialog();
-            sf.SelectedPath = sInit;
-            sf.Description = "Select the data folder.";
-            sf.ShowNewFolderButton = true;
-
-            if (sf.ShowDialog() == System.Windows.Forms.DialogResult.OK)
-            {
-                retPath = sf.SelectedPath;
-            }
-
-            sf.Dispose();
-            sf = null;
-        }
-    }
-
-    /// <summary> いったん再描画を止める </summary>
-    class FormRedrawSuspension : IDisposable
-    {
-        Form _form;
-
-        public FormRedrawSuspension(Form form)
-        {
-            _form = form;
-            SendSetRedrawMessage(false);
-        }
-
-        // インターフェイス IDisposable の実装
-        public void Dispose()
-        {
-            SendSetRedrawMessage(true);
-            // Refresh is needed because turning redraw back on does not repaint by itself.
-            _form.Refresh();
-        }
-
-        private void SendSetRedrawMessage(bool enableRedraw)
-        {
-            NativeMethods.SendMessage(
-                _form.Handle,
-                NativeMethods.WM_SETREDRAW,
-                enableRedraw ? new IntPtr(1) : new IntPtr(0),
-                new IntPtr(0));
-        }
-
-        private class NativeMethods
-        {
-            internal const UInt32 WM_SETREDRAW = 0x000B;
-
-            [DllImport("user32.dll")]
-            internal static extern IntPtr SendMessage(
-                IntPtr hWnd, UInt32 dwMsg, IntPtr wParam, IntPtr lParam);
-
-            private NativeMethods() { }
         }
     }
 }

@@ -24,7 +24,7 @@ namespace FileManager
         private const string _AppName = "FileRenamer";
         private const string _AppVersion = "1.0.0";
         /// <summary>
-        /// Default zero-pad width; CheckEntry rejects a start number or file count that has more
+        /// Default zero-pad width; CheckEntry rejects a start number or last number that has more
         /// digits than this.
         /// </summary>
         private const int DEF_DIGIT = 5;
@@ -681,9 +681,8 @@ namespace FileManager
                 retErr += "- The starting number must be less than or equal to the number of digits entered.\r\n";
                 bSts = false;
             }
-            // Uses the file count, not the last number made: start 99990, 20 files, digit 5 passes
-            // here but the last names run past 5 digits.
-            sPath = _EntryFiles.Count.ToString(); // 処理する桁数
+            // The last number made must fit too: start 99990, 20 files, digit 5 is refused.
+            sPath = ((long)nudStartNo.Value + Math.Max(_EntryFiles.Count - 1, 0)).ToString(); // 処理する桁数
             if (sPath.Length > nudDigit.Value)
             {
                 retErr += "- The specified number of digits will result in overflow.\r\n";
