@@ -158,7 +158,7 @@ public class AutorgClient
             if (DEBUG)
                 Console.WriteLine("current directory={0} \n", parent);
 
-            ProcessStartInfo s = new ProcessStartInfo(@"executables\autorg_kek.exe");
+            ProcessStartInfo s = new ProcessStartInfo(Path.Combine("executables", "autorg_kek.exe"));
             s.Arguments = "-S";
             s.UseShellExecute = false;
             Process.Start(s);

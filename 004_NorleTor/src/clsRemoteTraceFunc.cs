@@ -9,7 +9,6 @@ using clsImgAggrPrj;
 
 
 using RemoteTrance;
-using HdfDataRead;
 
 
 namespace NorleTor

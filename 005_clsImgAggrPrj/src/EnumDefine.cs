@@ -73,6 +73,14 @@ namespace clsImgAggrPrj
         emFileNo = No,
         emFilePath = FileName,
     }
+
+    /// <summary>
+    /// メッセージ種別 (showMsg の kind として int で渡す)
+    /// </summary>
+    public enum emMsgIcon
+    {
+        Err = 0,
+    }
     #endregion
 
     #region 構造体

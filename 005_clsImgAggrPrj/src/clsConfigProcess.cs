@@ -16,6 +16,16 @@ namespace clsImgAggrPrj
 
         [XmlElement("sys_log_path")]
         public string SysLogPath { get; set; } = "";
+
+        /// <summary>
+        /// 画素ピッチの選択肢 (007: "n" で 1/1～1/n、"-k" で 1/k を除く)
+        /// </summary>
+        [XmlElement("pix_pitch")]
+        public string PixPitch { get; set; } = "5, -3";
+
+        [XmlArray("point_pick_viewer_menu")]
+        [XmlArrayItem("menu")]
+        public System.Collections.Generic.List<clsPointPickViewerMenu> PointPickViewerMenu { get; set; } = new System.Collections.Generic.List<clsPointPickViewerMenu>();
     }
     #endregion
 
@@ -32,6 +42,19 @@ namespace clsImgAggrPrj
         public string ErrMsg { get; private set; } = "";
 
         public string ErrTrace { get; private set; } = "";
+
+        /// <summary>
+        /// 出力種別の表示名 (種別なしは "---")
+        /// </summary>
+        public string getOutputType(emOutputType emType)
+        {
+            string[] arrName = new string[] { "Q [A-1]", "Q [nm-1]", "S [A-1]", "S [nm-1]", "d [A]", "d [nm]", "2Theta [degree]", "r [mm]" };
+            if (emType >= emOutputType.Q_A && (int)emType < arrName.Length)
+            {
+                return arrName[(int)emType];
+            }
+            return emType == emOutputType.Others ? "Others" : "---";
+        }
 
         /// <summary>
         /// システム情報の読込 (フォルダなら system.xml を読む)
