@@ -5,7 +5,6 @@ using System.Runtime.Remoting.Messaging;
 using System.Security.Principal;
 using System.Linq;
 using System.Windows.Forms;
-using NorleTor.AnalysisUtil;
 using clsImgAggrPrj;
 using System.Runtime.Versioning;
 

@@ -481,14 +481,14 @@ namespace NorleTor
 
         /// <summary>
         /// The Autorg items follow the linkage setting, while the kek items depend on whether the
-        /// APP_AUTORG_KEK file exists.
+        /// APP_AUTORG_TALVITEC file exists.
         /// </summary>
         private void cntMnGuiAna_SetMenu()
         {
             cntMnAutoToolStripMenuItem.Enabled = m_stLinkageExe.bLinkageAtsas;
             cntMnAllAutoautorgToolStripMenuItem.Enabled = m_stLinkageExe.bLinkageAtsas;
 
-            bool bAutorgKekExists = clsCommonUtil.chkFileExists(APP_AUTORG_KEK);
+            bool bAutorgKekExists = clsCommonUtil.chkFileExists(APP_AUTORG_TALVITEC);
             cntMnAllAutoautorgkekToolStripMenuItem.Enabled = bAutorgKekExists;
             cntMnAutoautorgkekToolStripMenuItem.Enabled = bAutorgKekExists;
         }

@@ -2,7 +2,7 @@ using System;
 using System.Windows.Forms;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms.DataVisualization.Charting;
-using NorleTor.clsImgAggrPrj;
+using clsImgAggrPrj;
 
 namespace NorleTor
 {

@@ -5,7 +5,6 @@ using System.Windows.Forms.DataVisualization.Charting;
 using System.Xml.Serialization;
 using System.IO;
 using System.Drawing;
-using ImgAggrPrj;
 
 namespace NorleTor
 {

@@ -27,7 +27,7 @@ namespace NorleTor
         /// </summary>
         private string[] AUTORG_APP = new string[] { "", "autorg", "autorg_talvitec" }; // 注釈 : enum emAutorgAppIndexと順番が同じであること
         private string[] CAPTION_MSG = new string[] { "Drawing...", "Loading...", "Processing..." };
-        private const string APP_AUTORG_TALVITEC = @"autorg_talvitec\autorg_talvitec_client.bat";
+        private const string APP_AUTORG_TALVITEC = "autorg_talvitec/lib/AutorgClient.exe";
 
         // パネルに表示する解析結果のラベル
         private readonly string[] OUTPUT_RESULT_LABEL = new string[] { "Conc.", "Rg", "dRg", "I(0)", "dI(0)", "I(0)/C", "dI(0)/C" };
@@ -88,7 +88,7 @@ namespace NorleTor
         private string m_sStatusMsg = string.Empty;
 
         private int _iEntryCount;
-        private List<string> _arrNoGuinierResult;
+        private List<string> _arrNoGuinierResult = new List<string>();
         private int m_iFileListSelectIndex = -1;
 
         private bool _bPnlNoticeMove;
@@ -102,7 +102,6 @@ namespace NorleTor
         #endregion
 
         #region コントロール
-        private System.ComponentModel.IContainer components;
         private Panel pnlMsCap;
         private ToolTip ttpBtn;
         private MenuStrip mnsTools;

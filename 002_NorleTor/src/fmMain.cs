@@ -8,6 +8,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 
 using clsImgAggrPrj;
+using PointPickViewer;
 using System.Threading;
 
 namespace NorleTor
@@ -243,7 +244,7 @@ namespace NorleTor
             // the folder the program was launched from.
             Environment.CurrentDirectory = Application.StartupPath;
             _sCurrentPath = clsImgAggrPrj.clsCommonUtil.chkPathEnd(Application.StartupPath);
-            _sCurrentPath = _sCurrentPath.Replace("/", @"\");
+            _sCurrentPath = _sCurrentPath.Replace('/', Path.DirectorySeparatorChar);
             System.Diagnostics.Process p = System.Diagnostics.Process.GetCurrentProcess();
             if (p != null)
             {
@@ -950,7 +951,7 @@ namespace NorleTor
             // fmMain
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 12F);
-            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.None;
             this.ClientSize = new System.Drawing.Size(1483, 711);
             this.Controls.Add(this.sttStatus);
             this.Controls.Add(this.pnlBack);

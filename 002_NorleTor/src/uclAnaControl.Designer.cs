@@ -162,7 +162,7 @@ namespace NorleTor
             // uclAnaControl
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 12F);
-            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.None;
             this.Controls.Add(this.btnNKratky);
             this.Controls.Add(this.grpAnalysis);
             this.Controls.Add(this.btnKratky);

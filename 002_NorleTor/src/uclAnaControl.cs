@@ -74,7 +74,7 @@ namespace NorleTor
 
             // A new stLinkageExternalExe is built from the three linkage flags of the one passed
             // in, instead of keeping the caller's value.
-            _stLinkageExternalExe = new stLinkageExternalExe(stLinkageExe.bLinkageGnuplot, stLinkageExe.bLinkageAtsas, stLinkageExe.bLinkageAutorgKek);
+            _stLinkageExternalExe = new stLinkageExternalExe(stLinkageExe.bLinkageGnuplot, stLinkageExe.bLinkageAtsas, stLinkageExe.bLinkageAutorgTalvitec);
 
             _bFlounder = bFlounder;
             _bDebug = bDebug;

@@ -70,17 +70,17 @@ namespace NorleTor
 		Error = 2
 	}
 
-	public enum emDatalist
+	public enum emDatalistCol
 	{
-		Check = 0,
-		Datalist,
-		Entry
+		chk = 0,
+		datalist,
+		entry
 	}
 
-	public enum emIndex
+	public enum emIndexCol
 	{
-		Check = 0,
-		Index
+		chk = 0,
+		index
 	}
 
 	/// <summary>

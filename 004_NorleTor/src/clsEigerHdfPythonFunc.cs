@@ -274,7 +274,7 @@ namespace NorleTor
         public emProcessClass PrcClass { get; private set; } = emProcessClass.None;
 
         //Timer next process lock object
-        public object Lock { get; set; } = new object();
+        public object Lock { get { return _Lock; } }
         #endregion
         #region メソッド
 
@@ -483,11 +483,6 @@ namespace NorleTor
             ErrTrace = "";
             bool bRet = true;
 
-            // Releases the GIL that this thread holds so that Py.GIL() below can take it.
-            // EndAllowThreads at the end restores the saved thread state, so the two calls must
-            // stay paired on the same thread.
-            var pyState = PythonEngine.BeginAllowThreads();
-
             using (Py.GIL())
             {
 
@@ -522,7 +517,6 @@ namespace NorleTor
                 }
             }
 
-            PythonEngine.EndAllowThreads(pyState);
             return bRet;
         }
 
@@ -598,8 +592,6 @@ namespace NorleTor
 
             //HDFファイル名設定
             this.HdfFile = sHdfFile;
-
-            var pyState = PythonEngine.BeginAllowThreads();
 
             using (Py.GIL())
             {
@@ -715,7 +707,6 @@ namespace NorleTor
                 }
             }
 
-            PythonEngine.EndAllowThreads(pyState);
             return bRet;
         }
 
@@ -764,8 +755,6 @@ namespace NorleTor
                     }
                 }
 
-                var pyState = PythonEngine.BeginAllowThreads();
-
                 using (Py.GIL())
                 {
                     //HDFファイル名組み立て
@@ -787,7 +776,6 @@ namespace NorleTor
 
                     }
                 }
-                PythonEngine.EndAllowThreads(pyState);
 
             }
 

@@ -6,7 +6,6 @@ using System.Threading.Tasks;
 using System.Diagnostics;
 using System.IO;
 using clsImgAggrPrj;
-using HdfDataRead;
 
 namespace NorleTor
 {

@@ -14,7 +14,7 @@ using System.Runtime.InteropServices;
 
 using Python.Runtime;
 using clsImgAggrPrj;
-using RemoteTrace;
+using PointPickViewer;
 using System.Security.Policy;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
@@ -42,12 +42,12 @@ namespace NorleTor
         private const int TIMER_PROCESS_MGR = 1000;
         private const int TIMER_CYCLE = 4;
 
-        private const string STR_CONDITION_DIR = @"cond\";
-        private const string STR_WORK_DIR = @"ehc_work\";
+        private const string STR_CONDITION_DIR = "cond";
+        private const string STR_WORK_DIR = "ehc_work";
 
         private const string STR_ENV_VAR_PYTHONNET_PYDLL = "PYTHONNET_PYDLL";
         private const string STR_ENV_PATH = "PATH";
-        private const string STR_PYTHON_DLL = "python39.dll";
+        private static readonly string STR_PYTHON_DLL = Environment.OSVersion.Platform == PlatformID.Unix ? "libpython3.11.so.1.0" : "python39.dll";
 
         #endregion
 
@@ -209,13 +209,11 @@ namespace NorleTor
             }
 
             // Without a Current= argument the start-up folder is used. It is given a trailing
-            // separator, and forward slashes are turned into backslashes so that Path.Combine with
-            // the work folder name gives a Windows path.
+            // separator.
             if (_CurrentPath.Length == 0)
             {
                 _CurrentPath = Application.StartupPath;
                 _CurrentPath = Application.StartupPath.chkPathEnd();
-                _CurrentPath = _CurrentPath.Replace("/", @"\");
             }
 
             if (_WorkPath.Length == 0)
@@ -307,9 +305,16 @@ namespace NorleTor
             }
             #endregion
 
-            // The engine is started once per form. Init must follow, because it creates the Python
-            // helper object.
-            PythonEngine.Initialize();
+            // The engine is started once per process. Init must follow, because it creates the
+            // Python helper object. The decoder gives the object[]/int conversions the helper
+            // casts to, and the GIL is released once so that Py.GIL() works on every thread and
+            // the worker thread started by Python runs.
+            if (!PythonEngine.IsInitialized)
+            {
+                PythonEngine.Initialize();
+                PyObjectConversions.RegisterDecoder(new clsPyObjectDecoder());
+                PythonEngine.BeginAllowThreads();
+            }
 
             Init();
         }
@@ -2333,15 +2338,15 @@ namespace NorleTor
             {
                 _OutputBinaryPath = txtBinaryPath.Text.Trim();
                 if (chkOutputTif.Checked)
-                    _OutputUnit += (int)Convert2ndImage.LocalTiffFile;
+                    _OutputUnit += (int)OutputUnit.Tif;
                 if (chkOutputCbf.Checked)
-                    _OutputUnit += (int)Convert2ndImage.LocalCbfFile;
+                    _OutputUnit += (int)OutputUnit.Cbf;
             }
             if (chkOutputText.Checked)
             {
                 _OutputTextPath = txtTextPath.Text.Trim();
                 if (chkOutputCsv.Checked)
-                    _OutputUnit -= (int)Convert2ndText.LocalCsvFile;     //Tsv default
+                    _OutputUnit -= (int)OutputUnit.Csv;     //Tsv default
             }
 
             // A copy of the orders is kept, so later changes to arrOrders do not affect the
@@ -2915,7 +2920,7 @@ namespace NorleTor
                         // given to the MainDataChecker. Producers therefore cannot add to the
                         // queue while it is being drained, and nothing added after the copy is
                         // lost by Clear().
-                        lock (_Lock)
+                        lock (_cPython.Lock)
                         {
                             foreach (stRecieveMainData stIn in _cPython.RecieveMainData)
                             {

@@ -107,6 +107,28 @@ namespace clsImgAggrPrj
         }
 
         /// <summary>
+        /// 配置先フォルダが存在するか
+        /// </summary>
+        public static bool checkEntryPath(string sPath, ref string sErr)
+        {
+            sErr = "";
+            if (Directory.Exists(sPath))
+            {
+                return true;
+            }
+            sErr = string.Format("\"{0}\" does not exist.", sPath);
+            return false;
+        }
+
+        /// <summary>
+        /// 拡張子 (ドット付き、大小文字区別なし) の一致
+        /// </summary>
+        public static bool checkFileExtension(string sFile, string sExt)
+        {
+            return Path.GetExtension(sFile).Equals(sExt, StringComparison.OrdinalIgnoreCase);
+        }
+
+        /// <summary>
         /// 末尾に区切り文字を付ける
         /// </summary>
         public static string chkPathEnd(this string sPath)

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Windows.Forms;
 
 namespace clsImgAggrPrj
@@ -142,6 +143,37 @@ namespace clsImgAggrPrj
         #endregion
 
         #region ファイル選択
+        /// <summary>
+        /// ファイル選択のフィルタ (例: ".h5" → "h5 file(*.h5)|*.h5")
+        /// </summary>
+        public static string getFileFilter(string[] arrExt)
+        {
+            List<string> lstFilter = new List<string>();
+            foreach (string sExt in arrExt)
+            {
+                string sName = sExt.TrimStart('.');
+                lstFilter.Add(string.Format("{0} file(*.{0})|*.{0}", sName));
+            }
+            return string.Join("|", lstFilter);
+        }
+
+        /// <summary>
+        /// フォルダ選択 (キャンセルは "")
+        /// </summary>
+        public static void selectFolder(string sPath, ref string retPath)
+        {
+            retPath = "";
+            using (FolderBrowserDialog fbd = new FolderBrowserDialog())
+            {
+                fbd.Description = "Please select a folder.";
+                fbd.SelectedPath = sPath.Length > 0 ? sPath : Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
+                if (fbd.ShowDialog() == DialogResult.OK)
+                {
+                    retPath = fbd.SelectedPath;
+                }
+            }
+        }
+
         public static bool selectFileOne(string sFilter, string sInitDir, ref string sFile, ref string sErr)
         {
             using (OpenFileDialog ofd = new OpenFileDialog())

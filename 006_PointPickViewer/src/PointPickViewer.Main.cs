@@ -195,7 +195,7 @@ namespace PointPickViewer
                 new EventHandler(mnAboutToolStripMenuItem_Click);
         
             // 外部アプリケーションメニューがある場合
-            if (CLS_CONFPRC.SYSTEM_INFO.PointPickViewerMenu.Count > 0)
+            if (CLS_CONFPRC != null && CLS_CONFPRC.SYSTEM_INFO.PointPickViewerMenu.Count > 0)
             {
                 // Click handlers are attached only when external menu entries are configured.
                 // MenuItem must already be built to match by the time this runs.

@@ -91,17 +91,6 @@ namespace PointPickViewer
             // another thread.
             lock (_lock)
             {
-                if (!_gilState.Equals(IntPtr.Zero))
-                {
-                    try
-                    {
-                        PythonEngine.ReleaseLock(_gilState);
-                        Thread.Sleep(1000);
-                    }
-                    catch (Exception e)
-                    {
-                    }
-                }
                 // Shuts down the Python engine for the whole process, not just this instance, so
                 // no other instance can plot after this.
                 PythonEngine.Shutdown();
@@ -331,17 +320,15 @@ namespace PointPickViewer
             #region Mathplotlib描画ここから
             #region Initializing
             // if the python system is NOT initialized, we need to initialize the python system
-            if (PythonEngine.IsInitialized == false)
-            {
-                PythonEngine.Initialize();
-            }
             lock (_lock)
             {
-                // BeginAllowThreads releases the GIL held since Initialize, so the GIL is held
-                // again only through AcquireLock on the next line and the Py.GIL() block below.
-                _threadState = PythonEngine.BeginAllowThreads();
-                _gilState = PythonEngine.AcquireLock();
-                Thread.Sleep(1000);
+                if (PythonEngine.IsInitialized == false)
+                {
+                    PythonEngine.Initialize();
+                    // BeginAllowThreads releases the GIL held since Initialize for good, so every
+                    // plot thread takes it only in the Py.GIL() block below.
+                    _threadState = PythonEngine.BeginAllowThreads();
+                }
             }
             #endregion Initializing
 
@@ -389,15 +376,6 @@ namespace PointPickViewer
                 }
             }
 
-            // Releases the GIL taken before the plot, then EndAllowThreads restores the saved
-            // thread state; this runs only after SurfacePlot has returned, so it runs once the
-            // plot has finished or failed.
-            lock (_lock)
-            {
-                PythonEngine.ReleaseLock(_gilState);
-                PythonEngine.EndAllowThreads(_threadState);
-                Thread.Sleep(1000);
-            }
             #endregion Mathplotlib描画ここまで
             // These flags are reset on the plot thread after the GIL is released, which lets
             // BeginPrc_ShowPlot start a new plot only once this one is over.

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using System.Threading;
-using RemoteTrace;
 using System.Diagnostics;
 using System.IO;
 using clsImgAggrPrj;
@@ -376,9 +375,9 @@ namespace PointPickViewer
 
                             // The same two variables are refilled by the next call, so each pair
                             // is passed on before it is overwritten.
-                            _readData.GetMaxMinValue(false, false, range, ref maxVal, ref minVal);
+                            _readData.GetMaxMinValue(false, false, range, out maxVal, out minVal);
                             Parent.SetResetYMaxMin(maxVal, minVal);
-                            _readData.GetMaxMinValue(true, false, range, ref maxVal, ref minVal);
+                            _readData.GetMaxMinValue(true, false, range, out maxVal, out minVal);
                             Parent.SetLogResetYMaxMin(maxVal, minVal);
 
                             _tmpData.Add(_readData);

@@ -6,7 +6,6 @@ using System.IO;
 using System.Windows.Forms;
 using System.Windows.Forms.DataVisualization.Charting;
 using clsImgAggrPrj;
-using RemoteTrace;
 
 namespace PointPickViewer
 {
@@ -421,7 +420,7 @@ namespace PointPickViewer
             {
                 try
                 {
-                    if ((m_emGraphSwitch & emGraphSwitch.Intensity) > 0)
+                    if ((m_emGraphSwitch & emGraphSwitch.PointPick) > 0)
                     {
                         var series = GetSeriesPointPickData(m_cPointData);
                         series.IsVisibleInLegend = true;
@@ -569,7 +568,7 @@ namespace PointPickViewer
                 {
                     GetPlotPointData(idx, out iX, out dCol1, out dCol2, out dTransmittance);
                     // Intensity
-                    if ((m_emGraphSwitch & emGraphSwitch.Intensity) > 0)
+                    if ((m_emGraphSwitch & emGraphSwitch.PointPick) > 0)
                     {
                         Series seriesPointPickActive = new Series();
 
@@ -653,7 +652,7 @@ namespace PointPickViewer
             List<string> lstSortedItems = new List<string>();
             string strErr = "";
             // If sorting fails, the files already loaded are kept.
-            if (!clsCommonUtil.sortList(arrFileList, out lstSortedItems, out strErr))
+            if (!clsCommonUtil.sortList(arrFileList, ref lstSortedItems, ref strErr))
             {
                 clsCommonUtil.showMsg(strErr, (int)clsImgAggrPrj.emMsgIcon.Err);
                 return;

@@ -182,15 +182,15 @@ namespace PointPickViewer
                     RemoteFormClose();
                     break;
                 case emRemoteTraceCommand.UpdatePlotData:
-                    // The point is stored after the files are handed over, and the monitor timer
-                    // is started only if drawing is not already running, so repeated updates do
-                    // not restart monitoring and clear the file list.
-                    _cThread.ReceiveData(arrFile);
+                case emRemoteTraceCommand.NewDataPoint:
+                    // The monitor timer is started only if drawing is not already running, and
+                    // before the files are handed over, because starting it clears the file list.
                     m_dPoint = dPoint;
                     if (!tmDraw.Enabled)
                     {
                         RemoteTimerStart();
                     }
+                    _cThread.ReceiveData(arrFile);
                     break;
                 case emRemoteTraceCommand.OutputData:
                     RemoteDataOutput();

@@ -568,7 +568,7 @@ namespace PointPickViewer
 			if (m_cPointData != null)
 			{
 				m_cPointData.ClearData();
-				Boolean _ = DrawPointPick();
+				DrawPointPick();
 			}
 			clsImgAggrPrj.clsGuiUtil.lblFileNum_SetText(lblFileNum, dgvFileList, 0, true);
 			// NaN marks the Y range as unset until new data sets it again.
@@ -633,6 +633,12 @@ namespace PointPickViewer
 
 		private void clsFileInfo_OnTrance(clsFileInfo.clsFileInfoEventArg e)
 		{
+			// Remote commands arrive on the channel's thread; they run on the UI thread.
+			if (InvokeRequired)
+			{
+				Invoke(new clsFileInfo.CallEventHandler(clsFileInfo_OnTrance), e);
+				return;
+			}
 			// m_bTrace is true while a received command runs. tmDraw_Tick returns early during
 			// that time, so a timed redraw cannot overlap the command.
 			m_bTrace = true;
@@ -687,7 +693,7 @@ namespace PointPickViewer
 			}
 			m_emGraphSwitch = (emGraphSwitch)iSw;
 
-			Boolean _ = DrawPointPick();
+			DrawPointPick();
 		}
 
 		private void ckbGraphSwitch_Set(emGraphSwitch emSwitch)

@@ -7,7 +7,6 @@ using System.Windows.Forms.DataVisualization.Charting;
 using Python.Runtime;
 
 using clsImgAggrPrj;
-using clsRemoteTrace;
 
 namespace PointPickViewer
 {

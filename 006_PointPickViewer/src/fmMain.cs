@@ -83,7 +83,7 @@ namespace PointPickViewer
         /// <summary>
         /// Python DLL名
         /// </summary>
-        const string STR_PYTHON_DLL = "python39.dll";
+        static readonly string STR_PYTHON_DLL = (Environment.OSVersion.Platform == PlatformID.Unix) ? "libpython3.11.so.1.0" : "python39.dll";
         /// <summary>
         /// プロット拒否除算率
         /// </summary>
@@ -824,7 +824,7 @@ namespace PointPickViewer
             tmMonitor.Enabled = m_bDebug;
             clsImgAggrPrj.clsGuiUtil.lblFileNum_SetText(lblFileNum, dgvFileList, 0, true);
             lblH_Q_SetText(clsImgAggrPrj.emOutputType.NONE, true);
-            SetDetailInfo();
+            SetDetailInfo(-1);
             SetShowRange();
             SetMainInfo();
             // The log is cleared here, which is why Init writes the startup parameters only after

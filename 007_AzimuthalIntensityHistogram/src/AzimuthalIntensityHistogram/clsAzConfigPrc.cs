@@ -22,7 +22,7 @@ namespace AzimuthalIntensityHistogram
         /// <summary>
         /// プロパティ：輝度方位分布設定情報
         /// </summary>
-        public clsAzConfig AzConf { get; private set; }
+        public clsAzConfig AzConf { get; private set; } = new clsAzConfig();
 
         /// <summary>
         /// プロパティ：エラーメッセージ
@@ -73,7 +73,7 @@ namespace AzimuthalIntensityHistogram
             FileStream fs = null;
 
             // If the file is missing, the method returns false with ErrMsg set by CheckConfig.
-            // AzConf then keeps its earlier value, which is null until a load succeeds.
+            // AzConf then keeps its earlier value, the defaults until a load succeeds.
             bRet = CheckConfig(sPath);
             if (!bRet)
             {

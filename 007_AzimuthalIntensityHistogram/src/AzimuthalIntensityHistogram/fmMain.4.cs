@@ -6,7 +6,6 @@ using System.Diagnostics;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
-using static AzimuthalIntensityHistogram.clsConstant;
 
 namespace AzimuthalIntensityHistogram
 {

@@ -8,9 +8,9 @@ using System.IO;
 using System.Runtime.InteropServices;
 
 using clsImgAggrPrj;
-using clsImgAggrPrj.clsControl;
 
 using NorleTor;
+using PointPickViewer;
 
 namespace AzimuthalIntensityHistogram
 {

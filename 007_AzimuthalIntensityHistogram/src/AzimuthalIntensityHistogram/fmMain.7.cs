@@ -4,7 +4,6 @@ using System.Drawing.Imaging;
 using System.Windows.Forms.DataVisualization.Charting;
 
 using clsImgAggrPrj;
-using RemoteTrace;
 using System.Runtime.Remoting.Channels;
 
 namespace AzimuthalIntensityHistogram
@@ -114,12 +113,9 @@ namespace AzimuthalIntensityHistogram
 	
     public partial class fmMain : Form
     {
-        private delegate void SetVisibleProgress(bool bVisible);
         private delegate void SetPnlIndexVisible(bool bVisible);
         private delegate void SetTbIndexParam(stTrackBarParam stParam);
         private delegate void SetNudIndexParam(int iMin, int iMax, int iValue);
-        private delegate void UpdateProgress(int iValue);
-        private delegate void SetStatusCaption(string sText);
         private delegate void SetMaskFile(string sText);
 
         // 表の列の列挙

@@ -1,4 +1,4 @@
-using System;
+﻿using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
@@ -49,7 +49,7 @@ namespace AzimuthalIntensityHistogram
         List<string> _arrEntryFile = null;
 
         bool _bWorkingImage = false;
-        const string WORKING_FOLDER = "AihTmp\\";
+        static readonly string WORKING_FOLDER = "AihTmp" + System.IO.Path.DirectorySeparatorChar;
         private string _sWorkingPath = "";
         private string _sWorkingFileHeader = "";
 
@@ -135,120 +135,6 @@ namespace AzimuthalIntensityHistogram
 
         bool _bOutputChange = false;
 
-        private IContainer components;
-        private PictureBox pbxMain;
-        private Chart chtHistogram;
-        private GroupBox grpCondition;
-        private Label label7;
-        private Label label6;
-        private NumericUpDown nudCenterY;
-        private NumericUpDown nudPixWidth;
-        private Label label5;
-        private NumericUpDown nudHorizontal;
-        private Label label4;
-        private NumericUpDown nudWavelength;
-        private Label label3;
-        private NumericUpDown nudDistance;
-        private Label label2;
-        private NumericUpDown nudCenterX;
-        private Label label1;
-        private Button btnStart;
-        private Button btnMaskClear;
-        private Label label47;
-        private Panel pnlMask;
-        private Button btnMaskBrowse;
-        private TextBox txtMask;
-        private Panel pnlImage;
-        private Button btnImageBrowse;
-        private Label label16;
-        private Label label9;
-        private NumericUpDown nudVertical;
-        private Label label8;
-        private Label label11;
-        private NumericUpDown nudPixHeight;
-        private Label label10;
-        private Label lblImgExtension;
-        private Panel pnlDataInfo;
-        private Button btnHome;
-        private Label lblDataIntensity;
-        private Label lblIndivValueHeader;
-        private Label lblActPos;
-        private Panel pnlScale;
-        private Label label35;
-        private NumericUpDown nudScale;
-        private TrackBar tbScale;
-        private GroupBox grpInfo;
-        private Label lblMask;
-        private Label label22;
-        private Label lblDataLength;
-        private Label label20;
-        private Label lblCenter;
-        private Label label18;
-        private Label lblSize;
-        private Label label15;
-        private Label lblFile;
-        private Label label12;
-        private Label label13;
-        private Panel pnlCal;
-        private Button btnCalBrowse;
-        private TextBox txtCal;
-        private Label lblPitch;
-        private ComboBox cmbPixPitch;
-        private Panel pnlIndex;
-        private NumericUpDown nudIndex;
-        private TrackBar tbIndex;
-        private GroupBox grpCircleInfo;
-        private Label lblCoordNum;
-        private Label label24;
-        private Label lblMinPos;
-        private Label label21;
-        private Label lblMaxPos;
-        private Label label17;
-        private Label lblCircleMin;
-        private Label lblCircleMax;
-        private DataGridView dgvColorTable;
-        private StatusStrip sttStatus;
-        private ToolStripStatusLabel tsStatus;
-        private ToolStripProgressBar tsProgress;
-        private ToolStripStatusLabel tsMem;
-        private System.Windows.Forms.Timer tmMemory;
-        private Label lblEffectiveNum;
-        private Label label19;
-        private Label lblStdDev;
-        private Label label26;
-        private Label lblAverage;
-        private Label label23;
-        private NumericUpDown nudDataThreshold;
-        private Button btnSet;
-        private Label lblTargetNum;
-        private Label label27;
-        private Label lblThresholdSignificant;
-        private Label lblThresholdSignificant_header;
-        private MenuStrip mnsMain;
-        private ToolStripMenuItem tsmiFile;
-        private ToolStripMenuItem tsmiClose;
-        private ToolStripMenuItem tsmiAbout;
-        private ToolStripMenuItem tsmiOutput;
-        private Panel pnlDataThreshold;
-        private DataGridView dgvImage;
-        private DataGridViewTextBoxColumn clImage;
-        private Label lblImageFileNum;
-        private Button btnImageClear;
-        private ToolTip ttpBtn;
-        private TextBox txtLog;
-        private DataGridViewImageColumn clClr;
-        private DataGridViewTextBoxColumn clLevel;
-        private DataGridViewTextBoxColumn clValue;
-        private Label label25;
-        private TextBox txtParentPid;
-        private Button btnReflect;
-        private ToolStripMenuItem tsmiOptions;
-        private ToolStripMenuItem tsmiSetting;
-        private Button btnOutput;
-        private NumericUpDown nudSignificant;
-        private RadioButton rdbSignificant;
-        private RadioButton rdbThreshold;
-        private Label lblAdoption;
 
         #region ファイル指定
 
@@ -569,7 +455,7 @@ namespace AzimuthalIntensityHistogram
             nudDataThreshold.Visible = false;
             nudDataThreshold.Value = (decimal)0;
 
-            SetDataInfo();
+            SetDataInfo(true);
 
             SetCircleInfo(null, 0, null);
 
