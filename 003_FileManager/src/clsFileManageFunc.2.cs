@@ -3,22 +3,6 @@ using System.IO;
 
 namespace FileManager
 {
-    public enum emCopyMode
-    {
-        /// <summary>
-        /// None has a value outside Copy and Rename, so a switch over the mode matches neither
-        /// case.
-        /// </summary>
-        None  = 9,
-        Copy  = 0,
-        Rename= 1,
-    }
-    public enum emResultState
-    {
-        None,
-        Success,
-        Error
-    }
     /// <summary>
     /// Does one rename or copy run on a worker thread and reports progress back to the form.
     /// </summary>

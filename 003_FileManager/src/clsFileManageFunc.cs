@@ -3,9 +3,12 @@ using System.Collections.Generic;
 
 namespace FileManager
 {
-    // The modes and results of a run (as in clsFileManageFunc.2.cs, which is out of the build).
     public enum emCopyMode
     {
+        /// <summary>
+        /// None has a value outside Copy and Rename, so a switch over the mode matches neither
+        /// case.
+        /// </summary>
         None  = 9,
         Copy  = 0,
         Rename= 1,
