@@ -291,6 +291,7 @@ namespace AzimuthalIntensityHistogram {
                     flag = false;
                     return ((flag));
                 }
+                flag = true;
 
             } catch (Exception ex) {
                 string sErr = "Err funcStart: " + ex.Message;
@@ -735,7 +736,10 @@ namespace AzimuthalIntensityHistogram {
 
         private void bwStart_DoWork(object sender, DoWorkEventArgs e) {
             BackgroundWorker bw = (BackgroundWorker)sender;
-            funcStart(sender, e);
+            // A run that did not finish ends as Cancel, so no result of it is shown.
+            if (!funcStart(sender, e)) {
+                e.Cancel = true;
+            }
         }
 
         private void bwAfterOutput_DoWork(object sender, DoWorkEventArgs e) {
