@@ -311,6 +311,9 @@ namespace NorleTor
             // the worker thread started by Python runs.
             if (!PythonEngine.IsInitialized)
             {
+                // On Linux the library is Debian's libpython3.11, whose modules (h5py, numpy) are
+                // under /usr, whichever python3 comes first on PATH.
+                if (Environment.OSVersion.Platform == PlatformID.Unix) PythonEngine.PythonHome = "/usr";
                 PythonEngine.Initialize();
                 PyObjectConversions.RegisterDecoder(new clsPyObjectDecoder());
                 PythonEngine.BeginAllowThreads();
@@ -765,7 +768,7 @@ namespace NorleTor
             if (sFile.Length == 0)
             {
                 bRet = false;
-                retErr += "\r\n";
+                retErr += "- Please entry the Hdf file.\r\n";
             }
             else
             {
@@ -773,14 +776,14 @@ namespace NorleTor
                 if (!sFileExt.Equals(".h5"))
                 {
                     bRet = false;
-                    retErr += "\r\n";
+                    retErr += "- This file is not Hdf file (.h5).\r\n";
                 }
                 else
                 {
                     if (!clsCommonUtil.chkFileExists(sFile))
                     {
                         bRet = false;
-                        retErr += "\r\n";
+                        retErr += "- This file is not exists.\r\n";
                     }
                 }
             }
@@ -1643,9 +1646,9 @@ namespace NorleTor
 
             SetDataInfo(_cPython);
 
-            // Selecting the first cell fires the selection handler, which fills the index grid for
+            // Selecting the first row fires the selection handler, which fills the index grid for
             // the first data list. This needs at least one data list to exist.
-            dgvDatalist.Rows[0].Cells[(int)emDatalistCol.datalist].Selected = true;
+            dgvDatalist.Rows[0].Selected = true;
         }
 
         /// <summary>
@@ -2305,6 +2308,12 @@ namespace NorleTor
             if (!CheckProcess())
                 return;
 
+            string sRetErr = "";
+            if (!CheckEntryOutput(ref sRetErr))
+            {
+                clsCommonUtil.showMsg(sRetErr, 0); return;
+            }
+
             int iSaveNum = 0;
             clsOutputOrder[] arrOrders = SetOrderOutputInfo(ref iSaveNum);
             if (!clsCommonUtil.showMsg("Output under the following conditions.\r\n\r\n" + GetOutputOrderConfirmMsg(iSaveNum), (int)MessageBoxButtons.YesNo)
@@ -2816,6 +2825,11 @@ namespace NorleTor
             // SendEigerDataParent.
             GetTargetDataThread = null;
             OnPrc_GetTargetData = false;
+            // The Target run started by btnSet_Click ends here too, so Output works again after a
+            // failed send.
+            OnPrc_EigerProcess = false;
+            EigerProcessThread = null;
+            _cPython.SetClass(emProcessClass.None);
 
             // Only a successful result is sent to the parent. This is also the only path here that
             // ends in closing the form.
@@ -2873,14 +2887,14 @@ namespace NorleTor
         /// </summary>
         private void DoPrc_EigerProcess()
         {
-            //Python側で処理番号・位置情報は処理済
-            _PrcTim.Start();
-            _tmProgress.Start();
-
             if (_cPython.PrcClass == emProcessClass.MainData)
             {
-                // Only the MainData class starts the Python job here. Other classes leave it to
-                // their own callers.
+                //Python側で処理番号・位置情報は処理済
+                _PrcTim.Start();
+                _tmProgress.Start();
+
+                // Only the MainData class starts the Python job and its timers here. Other
+                // classes leave it to their own callers.
                 _cPython.BeginPrc_GetMainData();
             }
         }
