@@ -17,12 +17,11 @@ namespace NorleTor
     }
 
     /// <summary>
-    /// autorg の結果表の形式 (csv: ',' 区切り, ssv: ' ' 区切り)
+    /// autorg の結果表の形式 (csv: ',' 区切り)
     /// </summary>
     public enum emOutputFormat
     {
         Csv = 0,
-        Ssv,
     }
 
     /// <summary>
@@ -200,7 +199,7 @@ namespace NorleTor
 
         private string GetFormatName()
         {
-            return Format.Equals(emOutputFormat.Ssv) ? "ssv" : "csv";
+            return Format.ToString().ToLower();
         }
 
         private static string Quote(string sArg)
@@ -213,7 +212,7 @@ namespace NorleTor
         /// </summary>
         private bool ParseResult(string sTable)
         {
-            char cSep = Format.Equals(emOutputFormat.Ssv) ? ' ' : ',';
+            char cSep = ',';
             List<string> arrLine = new List<string>();
 
             foreach (string sLine in sTable.Replace("\r", "").Split('\n'))
@@ -231,7 +230,7 @@ namespace NorleTor
                 return false;
             }
 
-            // 先頭列はファイル名 (空白を含み得る) なので、数値列は行末から数える
+            // 先頭列はファイル名 (区切り文字を含み得る) なので、数値列は行末から数える
             string[] arrItem = arrLine[1].Split(cSep);
             int iCol = arrItem.Length - 10;
             if (iCol < 1)

@@ -36,7 +36,7 @@ namespace NorleTor
             this.rdoNone.Checked = true;
             this.rdoNone.Location = new System.Drawing.Point(24, 34);
             this.rdoNone.Name = "rdoNone";
-            this.rdoNone.Size = new System.Drawing.Size(200, 20);
+            this.rdoNone.Size = new System.Drawing.Size(200, 22);
             this.rdoNone.TabIndex = 0;
             this.rdoNone.Text = "None";
             //
@@ -44,7 +44,7 @@ namespace NorleTor
             //
             this.rdoAutorg.Location = new System.Drawing.Point(24, 58);
             this.rdoAutorg.Name = "rdoAutorg";
-            this.rdoAutorg.Size = new System.Drawing.Size(200, 20);
+            this.rdoAutorg.Size = new System.Drawing.Size(200, 22);
             this.rdoAutorg.TabIndex = 1;
             this.rdoAutorg.Text = "autorg";
             //
@@ -52,7 +52,7 @@ namespace NorleTor
             //
             this.rdoAutorgKek.Location = new System.Drawing.Point(24, 82);
             this.rdoAutorgKek.Name = "rdoAutorgKek";
-            this.rdoAutorgKek.Size = new System.Drawing.Size(200, 20);
+            this.rdoAutorgKek.Size = new System.Drawing.Size(200, 22);
             this.rdoAutorgKek.TabIndex = 2;
             this.rdoAutorgKek.Text = "autorg_kek";
             //

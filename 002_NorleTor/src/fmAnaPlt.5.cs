@@ -418,6 +418,8 @@ namespace NorleTor
             {
                 // 1.0 leaves every curve unscaled; the redraw below makes the reset visible.
                 m_arrAnalysisList[ix].cShowData.dFactor = 1.0;
+                // The grid is read back into the list during the redraw, so it gets the factor too.
+                dgPltFileList[5, ix].Value = (1.0).ToString(clsCommonUtil.getFormatToString(_cOutput.DigitConcFactor));
             }
             UpdateFactor();
         }
@@ -443,11 +445,11 @@ namespace NorleTor
         /// 設定項目を表示する
         /// <param name="emSet">[Input]表示したい設定の種類</param>
         /// </summary>
-        private void ShowSettingForm(emSettingMode emSet)
+        private bool ShowSettingForm(emSettingMode emSet)
         {
             // Nothing to configure without loaded data.
             if (!CheckDataCount())
-                return;
+                return false;
 
             //設定値を入力する
             clsSettingInfo cSet = SetDefSettingInfo();
@@ -485,6 +487,7 @@ namespace NorleTor
             }
 
             GC.Collect();
+            return result == DialogResult.OK;
         }
 
 
@@ -708,7 +711,7 @@ namespace NorleTor
             SetOutputData();
 
             //出力する確認ダイアログ
-            if (clsCommonUtil.showMsg("Output the data under the following folder?\r\n\r\n" + "[" + m_cOutput.sPath + "]" + "\r\n", MessageBoxButtons.YesNoCancel) == DialogResult.No)
+            if (clsCommonUtil.showMsg("Output the data under the following folder?\r\n\r\n" + "[" + m_cOutput.sPath + "]" + "\r\n", MessageBoxButtons.YesNoCancel) != DialogResult.Yes)
             {
                 retErr = "Processing was interrupted." + "\r\n";
                 return false;
@@ -752,7 +755,7 @@ namespace NorleTor
             SetOutputData();
 
             //出力する確認ダイアログ
-            if (clsCommonUtil.showMsg("Output the data under the following folder?\r\n\r\n" + "[" + m_cOutput.sPath + "]" + "\r\n", MessageBoxButtons.YesNoCancel) == DialogResult.No)
+            if (clsCommonUtil.showMsg("Output the data under the following folder?\r\n\r\n" + "[" + m_cOutput.sPath + "]" + "\r\n", MessageBoxButtons.YesNoCancel) != DialogResult.Yes)
             {
                 retErr = "Processing was interrupted." + "\r\n";
                 return false;

@@ -1154,7 +1154,10 @@ namespace NorleTor
                 return;
             }
 
-            ShowSettingForm(emSettingMode.Scale);
+            if (!ShowSettingForm(emSettingMode.Scale))
+            {
+                return;
+            }
             m_cAnaFrmData.emState = emStdState.Scale;
 
             fmAnaPlt_SetTitle();

@@ -75,7 +75,7 @@ namespace NorleTor
             this.tlpMain = new TableLayoutPanel();
             this.tlpMain.ColumnCount = 3;
             this.tlpMain.AutoSize = true;
-            this.tlpMain.Dock = DockStyle.Top;
+            this.tlpMain.AutoSizeMode = AutoSizeMode.GrowAndShrink;
             this.tlpMain.Padding = new Padding(8);
 
             string sLabelY = bLogY ? "LogY" : "Y";
@@ -154,8 +154,7 @@ namespace NorleTor
             this.MinimizeBox = false;
             this.ShowInTaskbar = false;
             this.StartPosition = FormStartPosition.CenterParent;
-            this.AutoSize = true;
-            this.AutoSizeMode = AutoSizeMode.GrowAndShrink;
+            this.ClientSize = this.tlpMain.PreferredSize;
         }
 
         private void AddRow(string sLabel, Control ctl1, Control ctl2)
@@ -203,8 +202,8 @@ namespace NorleTor
                 case emSettingMode.Scale:
                     this.rdoSclPeak.Checked = _cSet.iSclFitMode == 0;
                     this.rdoSclRange.Checked = _cSet.iSclFitMode == 1;
-                    this.txtSclMin.Text = _cSet.cSclRange.Min.ToString();
-                    this.txtSclMax.Text = _cSet.cSclRange.Max.ToString();
+                    this.txtSclMin.Text = _cSet.cSclRange.Min.ToString("G7");
+                    this.txtSclMax.Text = _cSet.cSclRange.Max.ToString("G7");
                     break;
             }
         }

@@ -181,9 +181,9 @@ namespace PointPickViewer
 
                             Font f = rtx.SelectionFont;
                             Font f1 = new Font(f.FontFamily, f.Size, f.Style | FontStyle.Italic);
+                            // The box keeps using the fonts it is given (Mono's RichTextBox holds the
+                            // Font object), so neither is disposed here.
                             rtx.SelectionFont = f1;
-                            f.Dispose();
-                            f1.Dispose();
 
                             // Moves past the match start, otherwise Find would return the same
                             // match forever.
