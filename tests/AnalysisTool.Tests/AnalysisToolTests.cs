@@ -8,6 +8,7 @@ using System.Windows.Forms;
 using System.Windows.Forms.DataVisualization.Charting;
 using NorleTor;
 using Xunit;
+using static AnalysisTool.Tests.Ui;
 
 namespace AnalysisTool.Tests
 {
@@ -17,7 +18,6 @@ namespace AnalysisTool.Tests
     /// </summary>
     public class AnalysisToolTests : IDisposable
     {
-        private const BindingFlags ANY = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
         private readonly string _sTemp = Path.Combine(Path.GetTempPath(), "ana_test_" + Guid.NewGuid().ToString("N"));
         private readonly List<string> _arrMsg = new List<string>();
@@ -253,11 +253,6 @@ namespace AnalysisTool.Tests
             return (fmAnaPlt)Application.OpenForms.Cast<Form>().Single(f => f is fmAnaPlt && !arrBefore.Contains(f));
         }
 
-        private static Chart Chart(fmAnaPlt frm)
-        {
-            return (Chart)Get(frm, "chtMain");
-        }
-
         /// <summary>Runs act while a timer answers its dialogs: fnDialog handles the program's own, message boxes get sAnswer.</summary>
         private void Answer(string sAnswer, Func<Form, bool> fnDialog, Action act)
         {
@@ -312,27 +307,6 @@ namespace AnalysisTool.Tests
             return true;
         }
 
-        private static IEnumerable<Control> Controls(Control c)
-        {
-            foreach (Control cc in c.Controls)
-            {
-                yield return cc;
-                foreach (Control ccc in Controls(cc))
-                {
-                    yield return ccc;
-                }
-            }
-        }
-
-        private static object Get(object o, string sName)
-        {
-            return o.GetType().GetField(sName, ANY).GetValue(o);
-        }
-
-        private static object Call(object o, string sName, params object[] arrArg)
-        {
-            return o.GetType().GetMethod(sName, ANY).Invoke(o, arrArg);
-        }
         #endregion
     }
 }

@@ -10,6 +10,7 @@ using System.Windows.Forms;
 using System.Windows.Forms.DataVisualization.Charting;
 using NorleTor;
 using Xunit;
+using static AnalysisTool.Tests.Ui;
 
 namespace AnalysisTool.Tests
 {
@@ -20,7 +21,6 @@ namespace AnalysisTool.Tests
     /// </summary>
     public class GuinierTests : IDisposable
     {
-        private const BindingFlags ANY = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
         private static readonly string BIN = Path.GetDirectoryName(typeof(fmMain).Assembly.Location);
         private static readonly string AUTORG_EXE = Path.Combine(BIN, "autorg_talvitec", "executables", "autorg_kek.exe");
 
@@ -246,11 +246,6 @@ namespace AnalysisTool.Tests
             return (List<clsAnaGuiResult>)Get(frm, "m_arrAnaGuiResult");
         }
 
-        private static Chart Chart(fmAnaPlt frm)
-        {
-            return (Chart)Get(frm, "chtMain");
-        }
-
         /// <summary>
         /// Runs act while a timer answers the dialogs it opens: fnDialog handles the program's own dialogs, every
         /// message box is answered with its first button (Yes / OK) and its text kept in _arrMsg.
@@ -309,45 +304,6 @@ namespace AnalysisTool.Tests
             return true;
         }
 
-        private static IEnumerable<Control> Controls(Control c)
-        {
-            foreach (Control cc in c.Controls)
-            {
-                yield return cc;
-                foreach (Control ccc in Controls(cc))
-                {
-                    yield return ccc;
-                }
-            }
-        }
-
-        private static FieldInfo Field(object o, string sName)
-        {
-            for (Type t = o.GetType(); t != null; t = t.BaseType)
-            {
-                FieldInfo fi = t.GetField(sName, ANY);
-                if (fi != null)
-                {
-                    return fi;
-                }
-            }
-            throw new MissingFieldException(o.GetType().Name, sName);
-        }
-
-        private static object Get(object o, string sName)
-        {
-            return Field(o, sName).GetValue(o);
-        }
-
-        private static void Set(object o, string sName, object value)
-        {
-            Field(o, sName).SetValue(o, value);
-        }
-
-        private static object Call(object o, string sName, params object[] arrArg)
-        {
-            return o.GetType().GetMethod(sName, ANY).Invoke(o, arrArg);
-        }
         #endregion
     }
 }
