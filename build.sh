@@ -4,7 +4,7 @@
 set -e -o pipefail
 cd "$(dirname "$0")"
 
-PKGS="mono-complete xvfb xauth libgdiplus libpython3.11 python3-numpy python3-h5py python3-matplotlib"
+PKGS="mono-complete xvfb xauth libgdiplus libpython3.11 python3-numpy python3-h5py python3-matplotlib python3-tk"
 MISSING=""
 for p in $PKGS; do
     dpkg -s "$p" >/dev/null 2>&1 || MISSING="$MISSING $p"

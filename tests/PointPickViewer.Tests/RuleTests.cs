@@ -1,0 +1,50 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Windows.Forms;
+using PointPickViewer;
+using Xunit;
+
+/// <summary>Rules the jobs rest on: what a load accepts, which row a point picks, what Set refuses.</summary>
+public class RuleTests
+{
+    [Fact]
+    public void Load_SkipsOtherTypeAndExtension_ReportsPartialRead()
+    {
+        string sDir = Ui.TempDir();
+        string[] arrFile = Ui.WriteDat(sDir);
+        string sOther = Path.Combine(sDir, "a_0004.dat");
+        File.WriteAllText(sOther, "# Output type: Q [A-1]\n0.1\t5\n0.2\t4\n");
+        string sAxis = Path.Combine(sDir, "b_0005.dat");
+        File.WriteAllText(sAxis, "# Q [nm-1]\tI\n0.1\t7\n0.2\t6\n");
+        string sText = Path.Combine(sDir, "c_0006.txt");
+        File.Copy(arrFile[0], sText);
+        Ui.Run(new string[0], frm =>
+        {
+            Ui.Drop(frm, arrFile);
+            clsThreadFunc cThread = Ui.Drop(frm, new[] { sOther, sAxis, sText });
+            Assert.Equal(4, cThread.PlotCount);
+            Assert.Equal(sAxis, cThread.PlotDatas[3].FileName);
+            Assert.Equal(4, cThread.PlotDatas[3].Id);
+            Assert.Equal("Some files could not be read.", cThread.ErrMsg);
+        });
+    }
+
+    [Fact]
+    public void Point_PicksNearestRow_ZeroRefused()
+    {
+        string[] arrFile = Ui.WriteDat(Ui.TempDir());
+        Ui.Run(new string[0], frm =>
+        {
+            Ui.Drop(frm, arrFile);
+            List<string> lstSeen = Ui.Answer(DialogResult.OK);
+            Ui.SetPoint(frm, 0m);
+            Assert.Contains(lstSeen, s => s.Contains("Please enter a value greater than 0."));
+            Assert.Null(Ui.SeriesY(frm, "PointPick"));
+            Ui.SetPoint(frm, 0.1049m);
+            Assert.Equal(new[] { 0.607, 1.213, 1.820 }, Ui.SeriesY(frm, "PointPick"));
+            Ui.SetPoint(frm, 0.1051m);
+            Assert.Equal(new[] { 0.546, 1.092, 1.638 }, Ui.SeriesY(frm, "PointPick"));
+        });
+    }
+}
