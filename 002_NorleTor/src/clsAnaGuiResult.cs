@@ -8,7 +8,7 @@ namespace NorleTor
     /// <summary>
     /// Guinier 解析結果 (1 ファイル分)。Rg が NaN のあいだは結果なし。
     /// </summary>
-    public class clsAnaGuiResult : ICloneable
+    public class clsAnaGuiResult
     {
         public string Id = "";
         public string FileName = "";
@@ -58,11 +58,6 @@ namespace NorleTor
             cCls.ResidualError = new List<stAnaGuiResidualError>(this.ResidualError);
 
             return cCls;
-        }
-
-        object ICloneable.Clone()
-        {
-            return this.Clone();
         }
     }
 }

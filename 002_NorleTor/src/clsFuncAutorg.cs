@@ -51,8 +51,7 @@ namespace NorleTor
     {
         #region 定数
         private const string CLIENT_EXE = "autorg_talvitec/lib/AutorgClient.exe";
-        // On Mono every "mono x.exe" process is named after the runtime binary (mono-sgen); the client, and the
-        // server its -S starts, run under this copy of the runtime so that the server is found as autorg_talvitec.
+        // On Mono a managed exe runs under the runtime binary: the client runs under this copy of it (laid out by the build).
         private const string CLIENT_RUNTIME = "autorg_talvitec/autorg_talvitec";
         private const int PROCESS_TIMEOUT = 120000;
         #endregion
@@ -60,7 +59,6 @@ namespace NorleTor
         #region メンバ
         private bool _bKek;
         private string _sAutorgExe;
-        private bool _bDebug;
         private string _sVersion = null;
         private string _sTempFile = "";
 
@@ -85,7 +83,6 @@ namespace NorleTor
         {
             _bKek = bKek;
             _sAutorgExe = sAutorgExe;
-            _bDebug = bDebug;
         }
         #endregion
 
@@ -108,43 +105,33 @@ namespace NorleTor
         }
 
         /// <summary>
-        /// autorg_kek サーバーで 1 ファイルを解析する。サーバーが応答しない時はクライアントの -S で起動して 1 度だけやり直す
+        /// autorg_kek サーバー (起動済み) で 1 ファイルを解析する
         /// </summary>
         public bool Autorg_kek(string sDatFile)
         {
+            string sStdOut = "";
+            string sStdErr = "";
+
             ClearResult();
             if (_sTempFile.Length == 0)
             {
                 _sTempFile = Path.GetTempFileName();
             }
 
-            string sArgs = Quote(sDatFile) + " -f " + GetFormatName() + " -o " + Quote(_sTempFile);
-            for (int iTry = 0; iTry < 2; iTry++)
+            File.Delete(_sTempFile);
+            if (!RunClient(Quote(sDatFile) + " -f " + GetFormatName() + " -o " + Quote(_sTempFile), ref sStdOut, ref sStdErr))
             {
-                string sStdOut = "";
-                string sStdErr = "";
-
-                File.Delete(_sTempFile);
-                if (!RunClient(sArgs, ref sStdOut, ref sStdErr))
-                {
-                    return false;
-                }
-
-                // クライアントは接続できない時も終了コード 0 で、結果ファイルを作らない
-                if (File.Exists(_sTempFile))
-                {
-                    return ParseResult(File.ReadAllText(_sTempFile));
-                }
-
-                // -S: the server inherits the client's standard streams, so they are not redirected here
-                if (iTry == 0 && !RunClient("-S", ref sStdOut, ref sStdErr, false))
-                {
-                    return false;
-                }
+                return false;
             }
 
-            ErrMsg = "Can't connect to the autorg_kek server!";
-            return false;
+            // クライアントは接続できない時も終了コード 0 で、結果ファイルを作らない
+            if (!File.Exists(_sTempFile))
+            {
+                ErrMsg = "Can't connect to the autorg_kek server!";
+                return false;
+            }
+
+            return ParseResult(File.ReadAllText(_sTempFile));
         }
 
         /// <summary>
@@ -266,9 +253,9 @@ namespace NorleTor
         }
 
         /// <summary>
-        /// クライアントを実行する (Mono では名前付きのランタイムの写しがあればそれで実行)
+        /// クライアントを実行する (Mono ではランタイムの写しがあればそれで実行)
         /// </summary>
-        private bool RunClient(string sArgs, ref string retStdOut, ref string retStdErr, bool bRedirect = true)
+        private bool RunClient(string sArgs, ref string retStdOut, ref string retStdErr)
         {
             string sDir = Path.GetDirectoryName(typeof(clsFuncAutorg).Assembly.Location);
             string sClient = Path.Combine(sDir, CLIENT_EXE);
@@ -276,37 +263,37 @@ namespace NorleTor
 
             if (Type.GetType("Mono.Runtime") != null && File.Exists(sRuntime))
             {
-                return RunProcess(sRuntime, Quote(sClient) + " " + sArgs, ref retStdOut, ref retStdErr, bRedirect);
+                return RunProcess(sRuntime, Quote(sClient) + " " + sArgs, ref retStdOut, ref retStdErr);
             }
 
-            return RunProcess(sClient, sArgs, ref retStdOut, ref retStdErr, bRedirect);
+            return RunProcess(sClient, sArgs, ref retStdOut, ref retStdErr);
         }
 
         /// <summary>
         /// 外部プログラムを実行して終了を待つ。終了コード 0 以外は失敗 (標準エラーを ErrMsg に)
         /// </summary>
-        private bool RunProcess(string sExe, string sArgs, ref string retStdOut, ref string retStdErr, bool bRedirect = true)
+        private bool RunProcess(string sExe, string sArgs, ref string retStdOut, ref string retStdErr)
         {
             try
             {
                 ProcessStartInfo cInfo = new ProcessStartInfo(sExe, sArgs);
                 cInfo.UseShellExecute = false;
                 cInfo.CreateNoWindow = true;
-                cInfo.RedirectStandardOutput = bRedirect;
-                cInfo.RedirectStandardError = bRedirect;
+                cInfo.RedirectStandardOutput = true;
+                cInfo.RedirectStandardError = true;
 
                 using (Process cProc = Process.Start(cInfo))
                 {
                     // 標準エラーは別スレッドで読む (両方のパイプが詰まらないように)
-                    System.Threading.Tasks.Task<string> tErr = bRedirect ? cProc.StandardError.ReadToEndAsync() : null;
-                    retStdOut = bRedirect ? cProc.StandardOutput.ReadToEnd() : "";
+                    System.Threading.Tasks.Task<string> tErr = cProc.StandardError.ReadToEndAsync();
+                    retStdOut = cProc.StandardOutput.ReadToEnd();
                     if (!cProc.WaitForExit(PROCESS_TIMEOUT))
                     {
                         cProc.Kill();
                         ErrMsg = "\"" + sExe + "\" did not finish.";
                         return false;
                     }
-                    retStdErr = bRedirect ? tErr.Result : "";
+                    retStdErr = tErr.Result;
 
                     if (cProc.ExitCode != 0)
                     {

@@ -8,7 +8,7 @@ namespace NorleTor
     /// <summary>
     /// 設定画面 (fmAnaPltSettings) の設定値: 表示範囲、出力、スケーリング、画像キャプチャ
     /// </summary>
-    public class clsSettingInfo : ICloneable
+    public class clsSettingInfo
     {
         //表示範囲 (開始・終了位置) と初期表示範囲
         public PointF cRngStart;
@@ -47,11 +47,6 @@ namespace NorleTor
             clsSettingInfo cCls = (clsSettingInfo)this.MemberwiseClone();
             cCls.cSclRange = new clsDblRange(this.cSclRange.Min, this.cSclRange.Max);
             return cCls;
-        }
-
-        object ICloneable.Clone()
-        {
-            return this.Clone();
         }
     }
 }

@@ -13,9 +13,7 @@ namespace NorleTor
         private const int SAMPLE_SIZE = 24;
         private const int SAMPLE_COLS = 10;
 
-        private clsConfigProcess _cConfPrc;
         private clsColorFunc _cColorTable;
-        private bool _bDebug;
         private int _iSelect;
 
         private FlowLayoutPanel flpColor;
@@ -27,9 +25,7 @@ namespace NorleTor
         /// </summary>
         public fmColorPallet(clsConfigProcess cConfPrc, clsColorFunc cColorTable, bool bOption, int iColor, bool bDebug)
         {
-            _cConfPrc = cConfPrc;
             _cColorTable = cColorTable;
-            _bDebug = bDebug;
             _iSelect = iColor;
 
             InitializeComponent();

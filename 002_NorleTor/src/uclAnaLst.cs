@@ -6,14 +6,10 @@ namespace NorleTor
 {
     /// <summary>
     /// 開いているグラフフォームの一覧 (名前、プロット種類、標準化、ファイル数)。
-    /// 行のダブルクリックでそのグラフフォームを前面に出す。
     /// </summary>
     public class uclAnaLst : UserControl
     {
         private clsAnalysisPlot _cAnaPlt;
-        private Form _frmParent;
-        private bool _bFlounder = false;
-        private bool _bDebug = false;
 
         private GroupBox grpAnaPlt;
         private DataGridView dgvAnaPlt;
@@ -29,10 +25,6 @@ namespace NorleTor
         public void Init(clsAnalysisPlot cAnaPlt, Form frmParent, bool bFlounder, bool bDebug)
         {
             _cAnaPlt = cAnaPlt;
-            _frmParent = frmParent;
-            _bFlounder = bFlounder;
-            _bDebug = bDebug;
-
             UpdateList();
         }
 
@@ -54,27 +46,9 @@ namespace NorleTor
                 {
                     continue;
                 }
-                int iRow = dgvAnaPlt.Rows.Add(cInfo.sName, _cAnaPlt.GetClassName(cInfo.emClass), _cAnaPlt.GetStateNameStandard(cInfo.emState), cInfo.arrFile.Count);
-                dgvAnaPlt.Rows[iRow].Tag = cInfo.hwndFrm;
+                dgvAnaPlt.Rows.Add(cInfo.sName, _cAnaPlt.GetClassName(cInfo.emClass), _cAnaPlt.GetStateNameStandard(cInfo.emState), cInfo.arrFile.Count);
             }
             dgvAnaPlt.ClearSelection();
-        }
-
-        private void dgvAnaPlt_CellDoubleClick(object sender, DataGridViewCellEventArgs e)
-        {
-            if (e.RowIndex < 0 || !(dgvAnaPlt.Rows[e.RowIndex].Tag is IntPtr))
-            {
-                return;
-            }
-            Form frm = Control.FromHandle((IntPtr)dgvAnaPlt.Rows[e.RowIndex].Tag) as Form;
-            if (frm != null && !frm.IsDisposed)
-            {
-                if (frm.WindowState == FormWindowState.Minimized)
-                {
-                    frm.WindowState = FormWindowState.Normal;
-                }
-                frm.Activate();
-            }
         }
 
         #region コントロール
@@ -100,7 +74,6 @@ namespace NorleTor
             this.dgvAnaPlt.Columns.Add("clState", "Normalization");
             this.dgvAnaPlt.Columns.Add("clFiles", "Files");
             this.dgvAnaPlt.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill;
-            this.dgvAnaPlt.CellDoubleClick += new DataGridViewCellEventHandler(this.dgvAnaPlt_CellDoubleClick);
 
             this.grpAnaPlt.Controls.Add(this.dgvAnaPlt);
             this.grpAnaPlt.Dock = DockStyle.Fill;

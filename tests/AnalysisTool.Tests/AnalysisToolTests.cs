@@ -224,15 +224,7 @@ namespace AnalysisTool.Tests
         #region helpers
         private string WriteDat(string sName, double dI0)
         {
-            string sFile = Path.Combine(_sTemp, sName);
-            List<string> arrLine = new List<string> { "# test curve", "# Q [A-1]\tI\tSigma" };
-            for (int i = 1; i <= 60; i++)
-            {
-                double dQ = 0.005 * i, dI = dI0 * Math.Exp(-dQ * dQ * 300);
-                arrLine.Add(string.Format(CultureInfo.InvariantCulture, "{0}\t{1:R}\t{2:R}", dQ, dI, dI * 0.01));
-            }
-            File.WriteAllLines(sFile, arrLine);
-            return sFile;
+            return Ui.WriteDat(_sTemp, sName, dI0);
         }
 
         private List<string> FileList()

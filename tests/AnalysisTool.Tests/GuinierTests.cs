@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -17,7 +16,8 @@ namespace AnalysisTool.Tests
     /// <summary>
     /// Guinier analysis of AnalysisTool (002): manual fit, command-line autorg, autorg_kek server, N_Kratky,
     /// result output and the server stop on close; each from fmMain as Program creates it. The autorg server
-    /// (127.0.0.1:49999) is started by the program's own clsFuncAutorg and stopped again by every test.
+    /// (127.0.0.1:49999) is started as the README says (the client's -S under autorg_talvitec/autorg_talvitec) and
+    /// stopped again by every test.
     /// </summary>
     public class GuinierTests : IDisposable
     {
@@ -86,6 +86,7 @@ namespace AnalysisTool.Tests
         [Fact]
         public void Job3_AutorgKekOneFileThroughTheServer()
         {
+            StartServer();
             fmAnaPlt frm = OpenPlot(emAnaPltMode.Guinier, WriteDat("a.dat", 1000));
             Set(frm, "m_iFileListSelectIndex", 0);
 
@@ -103,6 +104,7 @@ namespace AnalysisTool.Tests
         [Fact]
         public void Job4_NKratkyFitsAllFilesWithKekAndPeaksAtStandardLines()
         {
+            StartServer();
             fmAnaPlt frm = null;
             Answer(f => f is fmAnaAutorgSelection ? Fill(f, "rdoAutorgKek", true) : false,
                 () => frm = OpenPlot(emAnaPltMode.N_Kratky, WriteDat("a.dat", 1000), WriteDat("b.dat", 500)));
@@ -144,7 +146,7 @@ namespace AnalysisTool.Tests
         [Fact]
         public void Job6_CloseStopsTheServerAndWaitsForIt()
         {
-            Assert.True(new clsFuncAutorg(true, "", false).Autorg_kek(WriteDat("a.dat", 1000)));
+            StartServer();
             Assert.Single(Process.GetProcessesByName("autorg_talvitec"));
 
             Main().Close();
@@ -188,19 +190,21 @@ namespace AnalysisTool.Tests
         #endregion
 
         #region helpers
-        /// <summary>q = 0.005..0.3 step 0.005, I = I0·exp(∓q²·30²/3), sigma 1 %, header "Q [A-1]"</summary>
+        /// <summary>autorg_talvitec/autorg_talvitec autorg_talvitec/lib/AutorgClient.exe -S: returns once the server answers</summary>
+        private static void StartServer()
+        {
+            ProcessStartInfo cInfo = new ProcessStartInfo(Path.Combine(BIN, "autorg_talvitec", "autorg_talvitec"), "lib/AutorgClient.exe -S");
+            cInfo.WorkingDirectory = Path.Combine(BIN, "autorg_talvitec");
+            cInfo.UseShellExecute = false;
+            using (Process cProc = Process.Start(cInfo))
+            {
+                Assert.True(cProc.WaitForExit(60000));
+            }
+        }
+
         private string WriteDat(string sName, double dI0, int iSign = -1)
         {
-            string sFile = Path.Combine(_sTemp, sName);
-            List<string> arrLine = new List<string> { "# test curve", "# Q [A-1]" };
-            for (int i = 1; i <= 60; i++)
-            {
-                double dQ = 0.005 * i;
-                double dI = dI0 * Math.Exp(iSign * dQ * dQ * 300);
-                arrLine.Add(string.Format(CultureInfo.InvariantCulture, "{0}\t{1}\t{2}", dQ, dI, dI * 0.01));
-            }
-            File.WriteAllLines(sFile, arrLine);
-            return sFile;
+            return Ui.WriteDat(_sTemp, sName, dI0, iSign);
         }
 
         private static clsAnalysisInfo Load(string sFile)
