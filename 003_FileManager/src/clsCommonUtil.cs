@@ -74,7 +74,7 @@ namespace FileManager
         /// <summary>パスの末尾にスラッシュチェック（無い場合は付ける）</summary>
         public static string CheckPathEnd(string path)
         {
-            // An empty path is returned unchanged rather than turned into a lone backslash.
+            // An empty path is returned unchanged rather than turned into a lone separator.
             if (0 < path.Length)
             {
                 string sEnd = path.Substring(path.Length - 1, 1);

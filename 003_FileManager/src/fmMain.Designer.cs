@@ -527,7 +527,6 @@ namespace FileManager
             this.nudStartNo.Name = "nudStartNo";
             this.nudStartNo.Size = new System.Drawing.Size(80, 19);
             this.nudStartNo.TabIndex = 91;
-            this.nudStartNo.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
             // 
             // label3
             // 
@@ -544,7 +543,6 @@ namespace FileManager
             this.nudDigit.Name = "nudDigit";
             this.nudDigit.Size = new System.Drawing.Size(47, 19);
             this.nudDigit.TabIndex = 89;
-            this.nudDigit.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
             // 
             // label30
             // 

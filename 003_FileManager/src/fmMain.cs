@@ -682,7 +682,7 @@ namespace FileManager
                 bSts = false;
             }
             // The last number made must fit too: start 99990, 20 files, digit 5 is refused.
-            sPath = ((long)nudStartNo.Value + Math.Max(_EntryFiles.Count - 1, 0)).ToString(); // 処理する桁数
+            sPath = (nudStartNo.Value + Math.Max(_EntryFiles.Count - 1, 0)).ToString(); // 処理する桁数
             if (sPath.Length > nudDigit.Value)
             {
                 retErr += "- The specified number of digits will result in overflow.\r\n";

@@ -75,10 +75,6 @@ namespace ParentStandIn
             {
                 arrFile = arrRest.Skip(1).ToArray();
             }
-            else
-            {
-                dPoint = 0;
-            }
 
             clsRemoteClient cClient = new clsRemoteClient(sProcess, sMarshal);
             if (!cClient.StartClient())

@@ -6,6 +6,7 @@ using System.Linq;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
+using System.Threading.Tasks;
 using Xunit;
 
 namespace AutorgClient.Tests
@@ -122,9 +123,13 @@ namespace AutorgClient.Tests
             info.RedirectStandardOutput = bRedirect;
             using (Process prc = Process.Start(info))
             {
-                string sOut = bRedirect ? prc.StandardOutput.ReadToEnd() : "";
-                Assert.True(prc.WaitForExit(90000), sExe + " " + sArgs + " did not end");
-                return Tuple.Create(prc.ExitCode, sOut);
+                Task<string> tOut = bRedirect ? prc.StandardOutput.ReadToEndAsync() : Task.FromResult("");
+                if (!prc.WaitForExit(90000))
+                {
+                    prc.Kill();
+                    Assert.Fail(sExe + " " + sArgs + " did not end");
+                }
+                return Tuple.Create(prc.ExitCode, tOut.Result);
             }
         }
 
