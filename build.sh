@@ -20,6 +20,8 @@ dotnet build Suite.slnx -nologo -v q
 [ "$1" = "--no-test" ] && exit 0
 
 export MONO_IOMAP=all
+# Mono's file dialogs fall back to ~/Desktop and block on an error box when it is missing.
+mkdir -p "$HOME/Desktop"
 RUNNER="$HOME/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
 # Each test assembly runs in its own mono process (pythonnet and the forms keep process-wide state).
 PASSED=0; FAILED=0; RC=0

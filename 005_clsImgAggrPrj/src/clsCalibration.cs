@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using System.Xml.Serialization;
 
 namespace clsImgAggrPrj
@@ -25,27 +23,7 @@ namespace clsImgAggrPrj
         /// </summary>
         public bool loadCalibration(string sFile)
         {
-            ErrMsg = "";
-            ErrTrace = "";
-            if (!File.Exists(sFile))
-            {
-                ErrMsg = "Error: File does not exist.\r\n[" + sFile + "]";
-                return false;
-            }
-            try
-            {
-                using (FileStream fs = new FileStream(sFile, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
-                {
-                    CALIBRATION_INFO = (clsCalibration)new XmlSerializer(typeof(clsCalibration)).Deserialize(fs);
-                }
-                return true;
-            }
-            catch (Exception ex)
-            {
-                ErrMsg = ex.Message;
-                ErrTrace = ex.StackTrace;
-                return false;
-            }
+            return loadXml(sFile, ref CALIBRATION_INFO);
         }
     }
     #endregion

@@ -41,8 +41,6 @@ namespace clsImgAggrPrj
 
         public string ErrMsg { get; private set; } = "";
 
-        public string ErrTrace { get; private set; } = "";
-
         /// <summary>
         /// 出力種別の表示名 (種別なしは "---")
         /// </summary>
@@ -62,9 +60,15 @@ namespace clsImgAggrPrj
         public bool loadSystem(string sPath)
         {
             string sFile = Directory.Exists(sPath) ? Path.Combine(sPath, SYSTEM_FILE_NAME) : sPath;
+            return loadXml(sFile, ref SYSTEM_INFO);
+        }
 
+        /// <summary>
+        /// XML ファイルの読込 (system.xml, .cal 共通)
+        /// </summary>
+        private bool loadXml<T>(string sFile, ref T cInfo)
+        {
             ErrMsg = "";
-            ErrTrace = "";
             if (!File.Exists(sFile))
             {
                 ErrMsg = "Error: File does not exist.\r\n[" + sFile + "]";
@@ -74,14 +78,13 @@ namespace clsImgAggrPrj
             {
                 using (FileStream fs = new FileStream(sFile, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
                 {
-                    SYSTEM_INFO = (clsSystemConfig)new XmlSerializer(typeof(clsSystemConfig)).Deserialize(fs);
+                    cInfo = (T)new XmlSerializer(typeof(T)).Deserialize(fs);
                 }
                 return true;
             }
             catch (Exception ex)
             {
                 ErrMsg = ex.Message;
-                ErrTrace = ex.StackTrace;
                 return false;
             }
         }

@@ -25,7 +25,13 @@ namespace AzimuthalIntensityHistogram.Tests
 
         protected static readonly Point HOT1 = new Point(50, 32), HOT2 = new Point(20, 50);
 
-        protected Harness() { Directory.CreateDirectory(_sDir); }
+        protected Harness()
+        {
+            Directory.CreateDirectory(_sDir);
+            // Mono's file dialog opens in its last folder (~/.mono/mwf_config), else on the Desktop, and
+            // blocks with an error box when neither exists.
+            Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.Desktop));
+        }
 
         public void Dispose()
         {

@@ -32,9 +32,6 @@ namespace AzimuthalIntensityHistogram
         public int MarginWidth { get; private set; }
         public int MarginHeight { get; private set; }
 
-        public int ShowWidth { get; private set; }
-        public int ShowHeight { get; private set; }
-
         public double MainScaleWidth
         {
             get { return MainMatrix.Elements[0]; }
@@ -82,10 +79,11 @@ namespace AzimuthalIntensityHistogram
             return _arrLayer[_iEnableLayer] ?? _arrLayer[0];
         }
 
+        /// <summary>
+        /// 表示の大きさは MainMatrix (画像 → 表示) に含まれるので、ここでは保持しない
+        /// </summary>
         public void SetMainShowSize(int iWidth, int iHeight)
         {
-            ShowWidth = iWidth;
-            ShowHeight = iHeight;
         }
 
         public void SetGraphics(Graphics g)

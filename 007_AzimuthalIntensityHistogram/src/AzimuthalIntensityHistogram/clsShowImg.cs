@@ -7,8 +7,6 @@ namespace AzimuthalIntensityHistogram
     /// </summary>
     public class clsShowImg
     {
-        private Bitmap _bmp = null;
-
         /// <summary>
         /// 画像の幅・高さ (画素)
         /// </summary>
@@ -27,11 +25,6 @@ namespace AzimuthalIntensityHistogram
         public int MarginWidth { get; private set; } = 0;
         public int MarginHeight { get; private set; } = 0;
 
-        /// <summary>
-        /// 最小表示倍率 (%)
-        /// </summary>
-        public int MinScale { get; private set; } = 100;
-
         public clsShowImg() : this(0, 0)
         {
         }
@@ -42,9 +35,11 @@ namespace AzimuthalIntensityHistogram
             MarginHeight = iMarginHeight;
         }
 
+        /// <summary>
+        /// 画像そのものは clsImageFunc が持つので、ここでは保持しない (大きさは SetImgInfo)
+        /// </summary>
         public void SetBitmap(Bitmap bmp)
         {
-            _bmp = bmp;
         }
 
         public void SetImgInfo(int iWidth, int iHeight, int iMinScale)
@@ -53,7 +48,6 @@ namespace AzimuthalIntensityHistogram
             Height = iHeight;
             WidthBase = iWidth;
             HeightBase = iHeight;
-            MinScale = iMinScale;
         }
     }
 }

@@ -446,9 +446,10 @@ namespace AzimuthalIntensityHistogram {
 
                 SetMainScaleMin();
                 DrawScaleImage(PBX_MAIN_MIN_SCALE);
-                // The threshold is recorded only after a successful run. StartProcess and
-                // AfterOutput roll _dDataThreshold back to this value on Cancel or Abort.
+                // The threshold and significance are recorded only after a successful run. StartProcess,
+                // SetProcess and AfterOutput roll them back to these values on Cancel or Abort.
                 _dBefThreshold = _dDataThreshold;
+                _dBefSignificant = _dSignificant;
                 flag = true;
                 work = null;
             } catch (Exception ex) {

@@ -489,6 +489,7 @@ namespace AzimuthalIntensityHistogram
 						clsCommonUtil.showMsg(sOpenPath);
 						return;
 					}
+					_arrEntryFile = new List<string>(arrSelectedfPath);
 					dgvImage_SetAll(arrSelectedfPath);
 					clsGuiUtil.lblFileNum_SetText(lblImageFileNum, arrSelectedfPath.Length);
 					string text2 = clsCommonUtil.getFileExtension(arrSelectedfPath[0]);
