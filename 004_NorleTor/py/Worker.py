@@ -91,12 +91,10 @@ def GetDataNum(path, datalist):
 def GetMaskData(files, x, y):
     """The pixel mask (y rows of x values, >0 = excluded) of the first file."""
     mask = np.zeros((y, x), dtype=np.int64)
-    for path in files:
-        with h5py.File(str(path), "r") as h5:
-            if SPEC + "pixel_mask" in h5:
-                src = h5[SPEC + "pixel_mask"][()]
-                mask[:src.shape[0], :src.shape[1]] = src[:y, :x]
-        break
+    with h5py.File(str(files[0]), "r") as h5:
+        if SPEC + "pixel_mask" in h5:
+            src = h5[SPEC + "pixel_mask"][()]
+            mask[:src.shape[0], :src.shape[1]] = src[:y, :x]
     return mask.tolist()
 
 

@@ -21,7 +21,6 @@ namespace NorleTor
         public string DetectorNumber { get; private set; } = "";
         public double XPixelSize { get; private set; } = 0;
         public double YPixelSize { get; private set; } = 0;
-        public stMainOrder Order { get; private set; }
         public double[][] Data { get; private set; } = null;
         public string Software { get; private set; } = "";
 
@@ -48,7 +47,6 @@ namespace NorleTor
             DetectorNumber = sDetectorNumber;
             XPixelSize = dXPixelSize;
             YPixelSize = dYPixelSize;
-            Order = stOrder;
             Data = arrData;
             Software = sSoftware;
         }

@@ -13,15 +13,8 @@ namespace NorleTor
     {
         const int TIF_OFFSET = 4096;
 
-        private int _ParallelNum = 1;
-        private bool _Debug = false;
-
-        public string ErrMsg { get; private set; } = "";
-
         public clsHdfImageFunc(int iParallelNum, bool bDebug)
         {
-            _ParallelNum = iParallelNum;
-            _Debug = bDebug;
         }
 
         /// <summary>
@@ -29,7 +22,6 @@ namespace NorleTor
         /// </summary>
         public bool OutputImageData(clsHdfImage cImg, string sFile)
         {
-            ErrMsg = "";
             try
             {
                 byte[] arrByte = null;
@@ -55,15 +47,13 @@ namespace NorleTor
                 }
                 if (arrByte is null || arrByte.Length == 0)
                 {
-                    ErrMsg = string.Format("- The image could not be written.\r\n[{0}]", sFile);
                     return false;
                 }
                 File.WriteAllBytes(sFile, arrByte);
                 return true;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                ErrMsg = ex.Message;
                 return false;
             }
         }
@@ -73,7 +63,6 @@ namespace NorleTor
         /// </summary>
         public bool OutputTextData(clsHdfImage cImg, string sFile)
         {
-            ErrMsg = "";
             try
             {
                 StringBuilder sb = new StringBuilder();
@@ -89,9 +78,8 @@ namespace NorleTor
                 File.WriteAllText(sFile, sb.ToString());
                 return true;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                ErrMsg = ex.Message;
                 return false;
             }
         }

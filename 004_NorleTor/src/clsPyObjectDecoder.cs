@@ -5,7 +5,7 @@ namespace NorleTor
 {
     /// <summary>
     /// Python.NET 2.x と同じ変換を 3.x で行う decoder (object への変換時):
-    /// Python の list/tuple → object[] (要素も同様)、int → Int32 (範囲外は Int64)。
+    /// Python の list → object[] (要素も同様)、int → Int32 (範囲外は Int64)。
     /// clsEigerHdfPythonFunc の (object[]) / (int) キャストがこれを前提にしている。
     /// </summary>
     public class clsPyObjectDecoder : IPyObjectDecoder
@@ -24,7 +24,7 @@ namespace NorleTor
                 long lVal = pyObj.As<long>();
                 obj = (lVal >= int.MinValue && lVal <= int.MaxValue) ? (object)(int)lVal : lVal;
             }
-            else if (PyList.IsListType(pyObj) || PyTuple.IsTupleType(pyObj))
+            else if (PyList.IsListType(pyObj))
             {
                 object[] arrObj = new object[pyObj.Length()];
                 for (int i = 0; i < arrObj.Length; i++)

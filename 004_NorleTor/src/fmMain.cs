@@ -42,7 +42,7 @@ namespace NorleTor
         private const int TIMER_PROCESS_MGR = 1000;
         private const int TIMER_CYCLE = 4;
 
-        private const string STR_CONDITION_DIR = "cond";
+        private const string STR_CONDITION_DIR = @"cond\";
         private const string STR_WORK_DIR = "ehc_work";
 
         private const string STR_ENV_VAR_PYTHONNET_PYDLL = "PYTHONNET_PYDLL";
@@ -311,9 +311,6 @@ namespace NorleTor
             // the worker thread started by Python runs.
             if (!PythonEngine.IsInitialized)
             {
-                // On Linux the library is Debian's libpython3.11, whose modules (h5py, numpy) are
-                // under /usr, whichever python3 comes first on PATH.
-                if (Environment.OSVersion.Platform == PlatformID.Unix) PythonEngine.PythonHome = "/usr";
                 PythonEngine.Initialize();
                 PyObjectConversions.RegisterDecoder(new clsPyObjectDecoder());
                 PythonEngine.BeginAllowThreads();
@@ -2311,7 +2308,8 @@ namespace NorleTor
             string sRetErr = "";
             if (!CheckEntryOutput(ref sRetErr))
             {
-                clsCommonUtil.showMsg(sRetErr, 0); return;
+                clsCommonUtil.showMsg(sRetErr, 0);
+                return;
             }
 
             int iSaveNum = 0;

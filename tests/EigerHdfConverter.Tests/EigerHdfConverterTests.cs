@@ -281,8 +281,13 @@ with h5py.File(d + '/sample_master.h5', 'w') as f:
             Start();
             Load(_sMaster);
             SetOutput(true, false, _sDir, "Tif");
-            Click("btnOutput_Click");
-            Click("btnCancel_Click");
+            // While the test holds the queue's lock the worker can hand over no result, so the run
+            // cannot end before the cancel.
+            lock (Ctl<clsEigerHdfPythonFunc>("_cPython").Lock)
+            {
+                Click("btnOutput_Click");
+                Click("btnCancel_Click");
+            }
             Pump(() => Status.EndsWith("Interrupted."));
 
             Assert.Equal("Do you want to interrupt the process?", _Dialogs.Last());
