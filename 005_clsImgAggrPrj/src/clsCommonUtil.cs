@@ -269,14 +269,8 @@ namespace clsImgAggrPrj
         /// </summary>
         public static bool checkProcessByPid(int iPid)
         {
-            try
-            {
-                return !System.Diagnostics.Process.GetProcessById(iPid).HasExited;
-            }
-            catch (Exception)
-            {
-                return false;
-            }
+            System.Diagnostics.Process prc = getProcess(iPid);
+            return prc != null && !prc.HasExited;
         }
 
         /// <summary>
@@ -284,10 +278,10 @@ namespace clsImgAggrPrj
         /// </summary>
         public static void closeProcess(int iPid)
         {
+            System.Diagnostics.Process prc = getProcess(iPid);
             try
             {
-                System.Diagnostics.Process prc = System.Diagnostics.Process.GetProcessById(iPid);
-                if (!prc.CloseMainWindow() || !prc.WaitForExit(3000))
+                if (prc != null && (!prc.CloseMainWindow() || !prc.WaitForExit(3000)))
                 {
                     prc.Kill();
                 }

@@ -8,7 +8,7 @@ namespace clsImgAggrPrj
     #region .dat 読込 (clsDatUtil)
     /// <summary>
     /// 1 次元プロファイル .dat の読込。
-    /// 書式: '#' で始まるヘッダー行 ("# Output type: Q [nm-1]", "# Transmittance: 0.9" など) と、
+    /// 書式: '#' で始まるヘッダー行 ("# Output type: Q [nm-1]" または列見出し "# Q [nm-1]\t0001...", "# Transmittance: 0.9" など) と、
     /// タブ/空白/カンマ区切りの数値行 (1 列目 = q 等, 2 列目 = I, 3 列目以降は使わない)。
     /// </summary>
     public static partial class clsDatUtil
@@ -63,59 +63,19 @@ namespace clsImgAggrPrj
         }
 
         /// <summary>
-        /// 積分プロファイル: ヘッダー "# Output type: &lt;単位&gt;" で種別が分かるもの
+        /// 積分プロファイル・ポイントピック出力: ヘッダー "# Output type: &lt;単位&gt;" で種別が分かるもの
         /// </summary>
         public static bool LoadDatToNorleTor(string sFile, ref clsPlotData retData, ref string retErr)
         {
-            List<string> lstHeader = null;
-            List<double[]> lstRow = null;
-            if (!ReadDatFile(sFile, ref lstHeader, ref lstRow, ref retErr))
-            {
-                return false;
-            }
-            emOutputType emType = emOutputType.None;
-            foreach (string sHeader in lstHeader)
-            {
-                if (sHeader.StartsWith(HEADER_OUTPUT_TYPE))
-                {
-                    emType = getOutputTypeFromName(sHeader.Substring(HEADER_OUTPUT_TYPE.Length).Trim());
-                }
-            }
-            if (emType == emOutputType.None)
-            {
-                retErr = "- Output type not found. [" + sFile + "]\r\n";
-                return false;
-            }
-            return SetPlotData(sFile, emType, lstHeader, lstRow, ref retData, ref retErr);
+            return LoadDat(sFile, HEADER_OUTPUT_TYPE, ref retData, ref retErr);
         }
 
         /// <summary>
-        /// 差分データ: 列見出し行 "# &lt;単位&gt;\tI..." の 1 項目目で種別が分かるもの
+        /// 差分データ・全データ出力: 列見出し行 "# &lt;単位&gt;\t..." の 1 項目目で種別が分かるもの
         /// </summary>
         public static bool LoadSubtractDataToAxis(string sFile, ref clsPlotData retData, ref string retErr)
         {
-            List<string> lstHeader = null;
-            List<double[]> lstRow = null;
-            if (!ReadDatFile(sFile, ref lstHeader, ref lstRow, ref retErr))
-            {
-                return false;
-            }
-            emOutputType emType = emOutputType.None;
-            foreach (string sHeader in lstHeader)
-            {
-                string[] arrItem = sHeader.Split('\t');
-                emOutputType emWork = getOutputTypeFromName(arrItem[0].Trim());
-                if (arrItem.Length > 1 && emWork != emOutputType.None)
-                {
-                    emType = emWork;
-                }
-            }
-            if (emType == emOutputType.None)
-            {
-                retErr = "- Axis not found. [" + sFile + "]\r\n";
-                return false;
-            }
-            return SetPlotData(sFile, emType, lstHeader, lstRow, ref retData, ref retErr);
+            return LoadDat(sFile, "", ref retData, ref retErr);
         }
 
         /// <summary>
@@ -123,13 +83,7 @@ namespace clsImgAggrPrj
         /// </summary>
         public static bool LoadSubtractDataToOthers(string sFile, ref clsPlotData retData, ref string retErr)
         {
-            List<string> lstHeader = null;
-            List<double[]> lstRow = null;
-            if (!ReadDatFile(sFile, ref lstHeader, ref lstRow, ref retErr))
-            {
-                return false;
-            }
-            return SetPlotData(sFile, emOutputType.Others, lstHeader, lstRow, ref retData, ref retErr);
+            return LoadDat(sFile, null, ref retData, ref retErr);
         }
 
         /// <summary>
@@ -148,8 +102,36 @@ namespace clsImgAggrPrj
             return emOutputType.None;
         }
 
-        private static bool SetPlotData(string sFile, emOutputType emType, List<string> lstHeader, List<double[]> lstRow, ref clsPlotData retData, ref string retErr)
+        /// <summary>
+        /// .dat を読み retData に入れる。種別は sTypeTag で始まる最初のヘッダー行の、sTypeTag の後の
+        /// 1 項目目 (タブ/カンマ区切り) の単位。sTypeTag が null なら Others
+        /// </summary>
+        private static bool LoadDat(string sFile, string sTypeTag, ref clsPlotData retData, ref string retErr)
         {
+            List<string> lstHeader = null;
+            List<double[]> lstRow = null;
+            if (!ReadDatFile(sFile, ref lstHeader, ref lstRow, ref retErr))
+            {
+                return false;
+            }
+            emOutputType emType = sTypeTag == null ? emOutputType.Others : emOutputType.None;
+            double dTransmittance = 0;
+            foreach (string sHeader in lstHeader)
+            {
+                if (sHeader.StartsWith(HEADER_TRANSMITTANCE))
+                {
+                    double.TryParse(sHeader.Substring(HEADER_TRANSMITTANCE.Length).Trim(), NumberStyles.Float, CultureInfo.InvariantCulture, out dTransmittance);
+                }
+                else if (emType == emOutputType.None && sHeader.StartsWith(sTypeTag))
+                {
+                    emType = getOutputTypeFromName(sHeader.Substring(sTypeTag.Length).Split('\t', ',')[0].Trim());
+                }
+            }
+            if (emType == emOutputType.None)
+            {
+                retErr = "- Output type not found. [" + sFile + "]\r\n";
+                return false;
+            }
             List<clsData> lstData = new List<clsData>();
             foreach (double[] arrValue in lstRow)
             {
@@ -162,14 +144,6 @@ namespace clsImgAggrPrj
             {
                 retErr = "- Two columns are needed. [" + sFile + "]\r\n";
                 return false;
-            }
-            double dTransmittance = 0;
-            foreach (string sHeader in lstHeader)
-            {
-                if (sHeader.StartsWith(HEADER_TRANSMITTANCE))
-                {
-                    double.TryParse(sHeader.Substring(HEADER_TRANSMITTANCE.Length).Trim(), NumberStyles.Float, CultureInfo.InvariantCulture, out dTransmittance);
-                }
             }
             retData.OutputType = emType;
             retData.FileName = sFile;

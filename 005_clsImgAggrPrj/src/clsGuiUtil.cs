@@ -71,7 +71,7 @@ namespace clsImgAggrPrj
         }
 
         /// <summary>
-        /// ドロップされたファイル (1 件、拡張子 sExt) をテキストボックスへ
+        /// ドロップされたファイル (1 件、拡張子 sExt: ドット有無どちらも可) をテキストボックスへ
         /// </summary>
         public static void txtFile_DragDrop(TextBox txt, string[] arrFile, string sExt)
         {
@@ -79,7 +79,7 @@ namespace clsImgAggrPrj
             {
                 return;
             }
-            if (!clsCommonUtil.getFileExtension(arrFile[0]).TrimStart('.').Equals(sExt, StringComparison.OrdinalIgnoreCase))
+            if (!clsCommonUtil.checkFileExtension(arrFile[0], "." + sExt.TrimStart('.')))
             {
                 clsCommonUtil.showMsg(string.Format("- The file extension is wrong.\r\n\r\n[{0}]", arrFile[0]));
                 return;
@@ -176,33 +176,37 @@ namespace clsImgAggrPrj
 
         public static bool selectFileOne(string sFilter, string sInitDir, ref string sFile, ref string sErr)
         {
-            using (OpenFileDialog ofd = new OpenFileDialog())
+            string[] arrFile = selectFile(sFilter, sInitDir, false);
+            if (arrFile == null)
             {
-                ofd.Filter = sFilter;
-                ofd.InitialDirectory = sInitDir;
-                ofd.Multiselect = false;
-                if (ofd.ShowDialog() != DialogResult.OK)
-                {
-                    return false;
-                }
-                sFile = ofd.FileName;
-                return true;
+                return false;
             }
+            sFile = arrFile[0];
+            return true;
         }
 
         public static bool selectFileMulti(string sFilter, string sInitDir, ref string[] arrFile, ref string sErr)
+        {
+            string[] arrSelect = selectFile(sFilter, sInitDir, true);
+            if (arrSelect == null)
+            {
+                return false;
+            }
+            arrFile = arrSelect;
+            return true;
+        }
+
+        /// <summary>
+        /// ファイル選択ダイアログ (キャンセルは null)
+        /// </summary>
+        private static string[] selectFile(string sFilter, string sInitDir, bool bMulti)
         {
             using (OpenFileDialog ofd = new OpenFileDialog())
             {
                 ofd.Filter = sFilter;
                 ofd.InitialDirectory = sInitDir;
-                ofd.Multiselect = true;
-                if (ofd.ShowDialog() != DialogResult.OK)
-                {
-                    return false;
-                }
-                arrFile = ofd.FileNames;
-                return true;
+                ofd.Multiselect = bMulti;
+                return ofd.ShowDialog() == DialogResult.OK ? ofd.FileNames : null;
             }
         }
 

@@ -33,7 +33,6 @@ namespace clsImgAggrPrj
     {
         Col1,
         Col2,
-        LogCol1,
         LogCol2,
     }
     #endregion
@@ -66,7 +65,6 @@ namespace clsImgAggrPrj
             switch (emMode)
             {
                 case emDataMode.Col1: return Col1;
-                case emDataMode.LogCol1: return LogCol1;
                 case emDataMode.LogCol2: return LogCol2;
                 default: return Col2;
             }

@@ -33,8 +33,8 @@ def Set_zdata(zdata):
 
 
 def SurfacePlot(zmin, zmax, mode, title, text_path, image_path, colormap, x_title, y_title, z_title):
-    """mode 1: surface, 2: wire frame, 3: both. Saves the data as text / the plot as an image
-    when a path is given."""
+    """mode 1: surface, 2: wire frame, 3: both. text_path and image_path come empty from
+    the program (its plot settings set neither)."""
     count = min([len(_xdata)] + [len(z) for z in _zdata])
     x = np.array(_xdata[:count])
     y = np.array(_ydata[:len(_zdata)])
@@ -53,11 +53,6 @@ def SurfacePlot(zmin, zmax, mode, title, text_path, image_path, colormap, x_titl
     ax.set_xlabel(x_title)
     ax.set_ylabel(y_title)
     ax.set_zlabel(z_title)
-    if text_path:
-        np.savetxt(text_path, np.column_stack([x, z.T]), delimiter="\t",
-                   header="\t".join([x_title] + ["%04d" % i for i in y]))
-    if image_path:
-        fig.savefig(image_path)
     plt.show()
     plt.close(fig)
 

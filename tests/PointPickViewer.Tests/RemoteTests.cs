@@ -25,27 +25,31 @@ public class RemoteTests
     [Fact]
     public void J8_ToolsMenu_StartsThenBringsForward()
     {
-        string sDir = Ui.TempDir();
-        File.WriteAllText(Path.Combine(sDir, "system.xml"), "<system><point_pick_viewer_menu><menu><menu_name>Tools</menu_name>" +
+        // Init reads system.xml beside the exe, which under the runner is the runner's folder: put it there for this test.
+        string sSys = Path.Combine(Application.StartupPath, "system.xml");
+        string sOld = File.Exists(sSys) ? File.ReadAllText(sSys) : null;
+        File.WriteAllText(sSys, "<system><point_pick_viewer_menu><menu><menu_name>Tools</menu_name>" +
             "<custom_func><func><menu>Sleep</menu><exe>/bin/sleep</exe><args>30</args></func></custom_func></menu></point_pick_viewer_menu></system>");
         int iPid1 = 0, iPid2 = 0;
-        Ui.Run(new string[0], frm =>
+        try
         {
-            // The settings file is read from the exe's folder, which under the runner is the runner's: load it from sDir.
-            var cConf = new clsImgAggrPrj.clsConfigProcess();
-            Assert.True(cConf.loadSystem(sDir));
-            frm.GetType().GetField("CLS_CONFPRC", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(frm, cConf);
-            Ui.Call(frm, "InitControlMenu");
-            var mnu = Ui.Get<MenuStrip>(frm, "menuSt").Items.OfType<ToolStripMenuItem>().First(m => m.Text == "Tools");
-            ToolStripItem item = mnu.DropDownItems[0];
-            Assert.Equal("Sleep", item.Text);
-            object cInfo = Ui.Get<Array>(frm, "m_arrMenuItem").GetValue(0);
-            Func<int> fnPid = () => (int)cInfo.GetType().GetProperty("Pid").GetValue(cInfo);
-            Ui.Call(frm, "MenuItem_Click", item, EventArgs.Empty);
-            iPid1 = fnPid();
-            Ui.Call(frm, "MenuItem_Click", item, EventArgs.Empty);
-            iPid2 = fnPid();
-        });
+            Ui.Run(new string[0], frm =>
+            {
+                var mnu = Ui.Get<MenuStrip>(frm, "menuSt").Items.OfType<ToolStripMenuItem>().First(m => m.Text == "Tools");
+                ToolStripItem item = mnu.DropDownItems[0];
+                Assert.Equal("Sleep", item.Text);
+                object cInfo = Ui.Get<Array>(frm, "m_arrMenuItem").GetValue(0);
+                Func<int> fnPid = () => (int)cInfo.GetType().GetProperty("Pid").GetValue(cInfo);
+                item.PerformClick();
+                iPid1 = fnPid();
+                item.PerformClick();
+                iPid2 = fnPid();
+            });
+        }
+        finally
+        {
+            if (sOld == null) { File.Delete(sSys); } else { File.WriteAllText(sSys, sOld); }
+        }
         Assert.True(iPid1 > 0);
         Assert.Equal(iPid1, iPid2);
         Process prc = Process.GetProcessById(iPid1);

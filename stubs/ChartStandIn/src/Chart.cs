@@ -8,7 +8,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
-using System.IO;
 using zg = ZedGraph;
 
 namespace System.Windows.Forms.DataVisualization.Charting
@@ -79,22 +78,13 @@ namespace System.Windows.Forms.DataVisualization.Charting
         /// <summary>Writes the drawn chart as an image file.</summary>
         public void SaveImage(string sFileName, ChartImageFormat emFormat)
         {
-            using (FileStream fs = new FileStream(sFileName, FileMode.Create, FileAccess.Write))
-            {
-                SaveImage(fs, emFormat);
-            }
-        }
-
-        /// <summary>Writes the drawn chart as an image into a stream.</summary>
-        public void SaveImage(Stream stImage, ChartImageFormat emFormat)
-        {
             using (Bitmap bmp = new Bitmap(Math.Max(Width, 1), Math.Max(Height, 1)))
             {
                 using (Graphics g = Graphics.FromImage(bmp))
                 {
                     drawPane(layoutPane(g), g);
                 }
-                bmp.Save(stImage, getImageFormat(emFormat));
+                bmp.Save(sFileName, getImageFormat(emFormat));
             }
         }
 
@@ -169,11 +159,7 @@ namespace System.Windows.Forms.DataVisualization.Charting
                 bLegend |= sLabel != "";
                 if (isColumn(cSer.ChartType))
                 {
-                    float fWidth;
-                    if (float.TryParse(cSer.getCustomProperty("PointWidth"), Globalization.NumberStyles.Float, Globalization.CultureInfo.InvariantCulture, out fWidth) && fWidth > 0)
-                    {
-                        fPointWidth = fWidth;
-                    }
+                    fPointWidth = cSer.getPointWidth();
                     bOverlay |= addBars(cPane, cSer, clr, sLabel, bSecondary);
                 }
                 else
@@ -181,6 +167,9 @@ namespace System.Windows.Forms.DataVisualization.Charting
                     addLines(cPane, cSer, clr, sLabel, bSecondary);
                 }
             }
+            // ZedGraph draws the first curve on top, the framework chart the last series: reverse (legend kept in order).
+            cPane.CurveList.Reverse();
+            cPane.Legend.IsReverse = true;
             cPane.BarSettings.MinBarGap = 0f;
             cPane.BarSettings.MinClusterGap = Math.Max(0f, (1f - fPointWidth) / fPointWidth);
             if (bOverlay)
@@ -266,23 +255,8 @@ namespace System.Windows.Forms.DataVisualization.Charting
             // Markers, one curve per colour
             if (emSymbol != zg.SymbolType.None)
             {
-                Dictionary<Color, zg.PointPairList> dicMark = new Dictionary<Color, zg.PointPairList>();
-                List<Color> lstOrder = new List<Color>();
-                foreach (DataPoint cPt in cSer.Points)
-                {
-                    Color clrPt = !cPt.MarkerColor.IsEmpty ? cPt.MarkerColor : !cPt.Color.IsEmpty ? cPt.Color : clr;
-                    if (!dicMark.ContainsKey(clrPt))
-                    {
-                        dicMark[clrPt] = new zg.PointPairList();
-                        lstOrder.Add(clrPt);
-                    }
-                    dicMark[clrPt].Add(cPt.XValue, getY(cPt));
-                }
-                if (lstOrder.Count == 0)
-                {
-                    lstOrder.Add(clr);
-                    dicMark[clr] = new zg.PointPairList();
-                }
+                List<Color> lstOrder;
+                Dictionary<Color, zg.PointPairList> dicMark = groupByColor(cSer, clr, true, out lstOrder);
                 foreach (Color clrMark in lstOrder)
                 {
                     zg.LineItem cCurve = cPane.AddCurve(sLabel, dicMark[clrMark], clrMark, emSymbol);
@@ -309,23 +283,8 @@ namespace System.Windows.Forms.DataVisualization.Charting
         /// <summary>A column series: one bar item per point colour. Returns true when it had to be split (bars then overlay).</summary>
         private static bool addBars(zg.GraphPane cPane, Series cSer, Color clr, string sLabel, bool bSecondary)
         {
-            Dictionary<Color, zg.PointPairList> dicBar = new Dictionary<Color, zg.PointPairList>();
-            List<Color> lstOrder = new List<Color>();
-            foreach (DataPoint cPt in cSer.Points)
-            {
-                Color clrPt = cPt.Color.IsEmpty ? clr : cPt.Color;
-                if (!dicBar.ContainsKey(clrPt))
-                {
-                    dicBar[clrPt] = new zg.PointPairList();
-                    lstOrder.Add(clrPt);
-                }
-                dicBar[clrPt].Add(cPt.XValue, getY(cPt));
-            }
-            if (lstOrder.Count == 0)
-            {
-                lstOrder.Add(clr);
-                dicBar[clr] = new zg.PointPairList();
-            }
+            List<Color> lstOrder;
+            Dictionary<Color, zg.PointPairList> dicBar = groupByColor(cSer, clr, false, out lstOrder);
             foreach (Color clrBar in lstOrder)
             {
                 zg.BarItem cBar = cPane.AddBar(sLabel, dicBar[clrBar], clrBar);
@@ -336,6 +295,29 @@ namespace System.Windows.Forms.DataVisualization.Charting
                 cBar.Label.IsVisible = cBar.Label.Text != "";
             }
             return lstOrder.Count > 1;
+        }
+
+        /// <summary>The points of a series grouped by colour (marker colour first when bMarker), in order of first use.</summary>
+        private static Dictionary<Color, zg.PointPairList> groupByColor(Series cSer, Color clr, bool bMarker, out List<Color> lstOrder)
+        {
+            Dictionary<Color, zg.PointPairList> dicPt = new Dictionary<Color, zg.PointPairList>();
+            lstOrder = new List<Color>();
+            foreach (DataPoint cPt in cSer.Points)
+            {
+                Color clrPt = bMarker && !cPt.MarkerColor.IsEmpty ? cPt.MarkerColor : !cPt.Color.IsEmpty ? cPt.Color : clr;
+                if (!dicPt.ContainsKey(clrPt))
+                {
+                    dicPt[clrPt] = new zg.PointPairList();
+                    lstOrder.Add(clrPt);
+                }
+                dicPt[clrPt].Add(cPt.XValue, getY(cPt));
+            }
+            if (lstOrder.Count == 0)
+            {
+                lstOrder.Add(clr);
+                dicPt[clr] = new zg.PointPairList();
+            }
+            return dicPt;
         }
 
         private static zg.SymbolType getSymbol(MarkerStyle emStyle)
@@ -577,7 +559,7 @@ namespace System.Windows.Forms.DataVisualization.Charting
 
         /// <summary>
         /// The data point at a pixel position: the nearest marker or line point within a few pixels, or the column
-        /// under it; otherwise the plotting area or nothing.
+        /// under it; otherwise nothing.
         /// </summary>
         public HitTestResult HitTest(int x, int y, bool ignoreTransparent)
         {
@@ -633,10 +615,6 @@ namespace System.Windows.Forms.DataVisualization.Charting
                     }
                 }
             }
-            if (cRet.ChartElementType == ChartElementType.Nothing && cPane.Chart.Rect.Contains(x, y))
-            {
-                cRet.ChartElementType = ChartElementType.PlottingArea;
-            }
             return cRet;
         }
 
@@ -656,11 +634,7 @@ namespace System.Windows.Forms.DataVisualization.Charting
             {
                 dSpacing = 1d;
             }
-            float fWidth;
-            if (!float.TryParse(cSer.getCustomProperty("PointWidth"), Globalization.NumberStyles.Float, Globalization.CultureInfo.InvariantCulture, out fWidth) || fWidth <= 0)
-            {
-                fWidth = 0.8f;
-            }
+            float fWidth = cSer.getPointWidth();
             double dX0 = cSer.Points.Count > 0 ? cSer.Points[0].XValue : 0d;
             return Math.Abs(cPane.XAxis.Scale.Transform(dX0 + dSpacing * fWidth / 2d) - cPane.XAxis.Scale.Transform(dX0));
         }

@@ -42,7 +42,6 @@ namespace System.Windows.Forms.DataVisualization.Charting
     public enum ChartElementType
     {
         Nothing = 0,
-        PlottingArea = 2,
         DataPoint = 16
     }
 

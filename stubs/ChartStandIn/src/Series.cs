@@ -41,10 +41,17 @@ namespace System.Windows.Forms.DataVisualization.Charting
             _dicCustomProperty[sName] = sValue;
         }
 
-        internal string getCustomProperty(string sName)
+        /// <summary>"PointWidth" as a number (0.8 when unset or invalid, as in the framework chart).</summary>
+        internal float getPointWidth()
         {
             string sValue;
-            return _dicCustomProperty.TryGetValue(sName, out sValue) ? sValue : "";
+            float fWidth;
+            if (_dicCustomProperty.TryGetValue("PointWidth", out sValue) &&
+                float.TryParse(sValue, Globalization.NumberStyles.Float, Globalization.CultureInfo.InvariantCulture, out fWidth) && fWidth > 0)
+            {
+                return fWidth;
+            }
+            return 0.8f;
         }
     }
 
@@ -57,7 +64,7 @@ namespace System.Windows.Forms.DataVisualization.Charting
     #region DataPoint
     public class DataPoint
     {
-        public DataPoint(double dXValue, double dYValue)
+        internal DataPoint(double dXValue, double dYValue)
         {
             XValue = dXValue;
             YValues = new double[] { dYValue };
