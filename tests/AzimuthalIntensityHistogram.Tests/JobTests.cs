@@ -67,6 +67,12 @@ namespace AzimuthalIntensityHistogram.Tests
             Bitmap bmpShown = Get<clsImageFunc>("_cPictImage").MainBitmap();
             Assert.NotEqual(Shown(pRing), bmpShown.GetPixel(pRing.X, pRing.Y));
             Assert.Equal(Shown(new Point(32, 32)), bmpShown.GetPixel(32, 32));
+            // The colour table and the whole ring chart lie in the window, above the status bar.
+            foreach (Control c in new Control[] { Ctl<DataGridView>("dgvColorTable"), Ctl<Chart>("chtHistogram") })
+            {
+                Rectangle r = _fm.RectangleToClient(c.RectangleToScreen(c.ClientRectangle));
+                Assert.True(r.Right <= _fm.ClientSize.Width && r.Bottom <= Ctl<StatusStrip>("sttStatus").Top, c.Name + r);
+            }
         }
 
         [Fact]
