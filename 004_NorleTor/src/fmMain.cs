@@ -734,7 +734,7 @@ namespace NorleTor
                 bRet = false;
                 sMsg = "- Get parameters\r\n";
             }
-            if (OnPrc_StartProcess)
+            if (OnPrc_EigerProcess)
             {
                 bRet = false;
                 if (sMsg.Length > 0) sMsg = sMsg + ",";
@@ -2040,6 +2040,7 @@ namespace NorleTor
                 return;
 
             //選択行のdatafile情報
+            if (dgvDatalist.SelectedRows.Count == 0) return;
             int iSelect = dgvDatalist.SelectedRows[0].Index;
 
             //選択したdatafileの情報が無い場合
@@ -2077,8 +2078,8 @@ namespace NorleTor
         }
 
         /// <summary>
-        /// The check value is committed first, so the loop reads the new state of the cell just
-        /// clicked and not the old one.
+        /// The grid raises this once the check is committed, so the loop reads the new state of
+        /// the cell just clicked and not the old one.
         /// </summary>
         private void dgvIndex_CellValueChanged(object sender, DataGridViewCellEventArgs e)
         {
@@ -2087,8 +2088,6 @@ namespace NorleTor
 
             if (e.ColumnIndex.Equals((int)emIndexCol.chk))
             {
-                this.dgvIndex.CommitEdit(DataGridViewDataErrorContexts.Commit);
-
                 List<int> lstTarget = new List<int>();
 
                 for (int i = 0; i < dgvIndex.Rows.Count; i++)

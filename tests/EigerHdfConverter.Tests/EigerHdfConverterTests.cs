@@ -34,8 +34,9 @@ namespace EigerHdfConverter.Tests
     {
         // A 6 x 4 Eiger master + data file, 3 uint32 frames: frame k pixel(y,x) = 24k + 6y + x,
         // pixel(3,5) saturated (0xFFFFFFFF), pixel_mask_applied = 1 with pixel(0,0) masked.
+        // pair_master.h5 is the same master with a second datalist, data_000002: 2 frames in pair_data_000002.h5.
         const string MAKE_EIGER = @"
-import sys, h5py, numpy as np
+import sys, shutil, h5py, numpy as np
 d = sys.argv[1]
 data = np.array([[[24*k + 6*y + x for x in range(6)] for y in range(4)] for k in range(3)], dtype=np.uint32)
 data[:, 3, 5] = 0xFFFFFFFF
@@ -50,6 +51,11 @@ with h5py.File(d + '/sample_master.h5', 'w') as f:
         f[det + 'detectorSpecific/' + k] = v
     m = np.zeros((4, 6), dtype=np.uint32); m[0, 0] = 1
     f[det + 'detectorSpecific/pixel_mask'] = m
+with h5py.File(d + '/pair_data_000002.h5', 'w') as f:
+    f['entry/data/data'] = data[:2]
+shutil.copy(d + '/sample_master.h5', d + '/pair_master.h5')
+with h5py.File(d + '/pair_master.h5', 'a') as f:
+    f['entry/data/data_000002'] = h5py.ExternalLink('pair_data_000002.h5', '/entry/data/data')
 ";
         readonly string _sDir = Path.Combine(Path.GetTempPath(), "ehc_" + Guid.NewGuid().ToString("N"));
         string _sMaster => Path.Combine(_sDir, "sample_master.h5");
@@ -235,6 +241,37 @@ with h5py.File(d + '/sample_master.h5', 'w') as f:
         }
 
         [Fact]
+        public void T2c_Output_leaves_out_a_frame_unticked_in_the_index_grid()
+        {
+            Start();
+            Load(_sMaster);
+            Ctl<DataGridView>("dgvIndex").Rows[1].Cells[0].Value = false;
+            SetOutput(true, false, _sDir, "Tif");
+            Click("btnOutput_Click");
+            Pump(() => Status.EndsWith("Done"));
+
+            Assert.Equal(new[] { "sample[1(0)_masked].tif", "sample[1(2)_masked].tif" },
+                Directory.GetFiles(_sDir, "*.tif").Select(Path.GetFileName).OrderBy(s => s, StringComparer.Ordinal));
+        }
+
+        [Fact]
+        public void T2d_Output_leaves_out_a_datalist_unticked_in_the_datalist_grid()
+        {
+            Start();
+            Load(Path.Combine(_sDir, "pair_master.h5"));
+            DataGridView dgv = Ctl<DataGridView>("dgvDatalist");
+            // as a click on the check box of the second row: the row is made current, then unticked
+            dgv.CurrentCell = dgv.Rows[1].Cells[0];
+            dgv.Rows[1].Cells[0].Value = false;
+            SetOutput(true, false, _sDir, "Tif");
+            Click("btnOutput_Click");
+            Pump(() => Status.EndsWith("Done"));
+
+            Assert.Equal(new[] { "pair[1(0)_masked].tif", "pair[1(1)_masked].tif", "pair[1(2)_masked].tif" },
+                Directory.GetFiles(_sDir, "*.tif").Select(Path.GetFileName).OrderBy(s => s, StringComparer.Ordinal));
+        }
+
+        [Fact]
         public void T3_Set_sends_the_average_to_the_parent_and_closes_with_OK()
         {
             string sProcess = "ehc_parent_" + Guid.NewGuid().ToString("N");
@@ -293,6 +330,27 @@ with h5py.File(d + '/sample_master.h5', 'w') as f:
             Assert.Equal("Do you want to interrupt the process?", _Dialogs.Last());
             Assert.Equal("Outputing checked-on data...Interrupted.", Status);
             Assert.False(_fm.OnPrc_EigerProcess);
+        }
+
+        [Fact]
+        public void T5_Close_during_output_interrupts_the_run_and_a_second_Close_asks_to_exit()
+        {
+            Start();
+            Load(_sMaster);
+            SetOutput(true, false, _sDir, "Tif");
+            _Answers.Enqueue(DialogResult.Yes);     // output
+            _Answers.Enqueue(DialogResult.No);      // keep Python for the next tests: no to "exit?"
+            lock (Ctl<clsEigerHdfPythonFunc>("_cPython").Lock)
+            {
+                Click("btnOutput_Click");
+                _fm.Close();
+            }
+            Pump(() => Status.EndsWith("Interrupted."));
+
+            Assert.Equal("Outputing checked-on data...Interrupted.", Status);
+            Assert.Equal(2, _Dialogs.Count);
+            _fm.Close();
+            Assert.Equal("Do you want to exit the application?", _Dialogs.Last());
         }
 
         [Fact]
