@@ -15,6 +15,9 @@ namespace NorleTor
             // This must run before any window is created, or it throws.
             Application.SetCompatibleTextRenderingDefault(false);
             Application.Run(new fmMain(args));
+            // Windows still open when the main window closes (plot windows) would be left to Mono's finalizers at
+            // exit, which fail in their double buffers (exit code 255); ExitThread disposes them here instead.
+            Application.ExitThread();
         }
     }
 }

@@ -405,7 +405,7 @@ namespace NorleTor
             // set to CSV before the run.
             _cAutorg = new clsFuncAutorg(false, _cAnaConfPrc.ANA_SYSTEM_INFO.AutorgExe, m_bDebug);
             _cAutorg.Format = emOutputFormat.Csv;
-            bRet = AutorgOne(cAna, ref retGui);
+            bRet = GetGuiResultUpdate(cAna, emAutorgAppIndex.Autorg, ref retGui);
             // The fitted line is switched off on the copy passed to the result form.
             retGui.LineEnable = false;
 
@@ -459,7 +459,7 @@ namespace NorleTor
 
             _cAutorg = new clsFuncAutorg(true, "", m_bDebug);
             _cAutorg.Format = emOutputFormat.Csv;
-            bRet = AutorgKekOne(cAna, ref retGui);
+            bRet = GetGuiResultUpdate(cAna, emAutorgAppIndex.Autorg_kek, ref retGui);
             retGui.LineEnable = false;
 
             //-----

@@ -144,7 +144,8 @@ namespace AnalysisTool.Tests
             Assert.Contains(arrA, l => l.StartsWith("# X axis OutputType: Q [A-1]"));
             string[] arrRow = arrA.Last().Split('\t');
             Assert.Equal(0.3, double.Parse(arrRow[0], CultureInfo.InvariantCulture), 9);
-            Assert.Equal(1000 * Math.Exp(-27) * 0.09, double.Parse(arrRow[1], CultureInfo.InvariantCulture), 6);
+            // Kratky rows: q, I, sigma, q, I·q², its sigma; I·q² compared relative to its size (about 1.7e-10 here)
+            Assert.Equal(1.0, double.Parse(arrRow[4], CultureInfo.InvariantCulture) / (1000 * Math.Exp(-27) * 0.09), 6);
             Assert.True(File.Exists(Path.Combine(sOut, "b_kra.dat")));
             Assert.Contains(File.ReadAllLines(Path.Combine(sOut, "all.dat")), l => l.Contains("_02"));
         }

@@ -99,6 +99,7 @@ namespace AnalysisTool.Tests
             Assert.Equal(1000.0, cRes.I0, 0);
             Assert.Equal(emAutorgAppIndex.Autorg_kek, cRes.emAutorg);
             Assert.True(cRes.LineEnable);
+            Assert.Equal(1.2, cRes.cSRgLimit.Max, 2);
         }
 
         [Fact]
@@ -152,6 +153,29 @@ namespace AnalysisTool.Tests
             Main().Close();
 
             Assert.Empty(Process.GetProcessesByName("autorg_talvitec"));
+        }
+
+        [Fact]
+        public void Job7_AutorgOneFileShowsItsQRgLimit()
+        {
+            fmAnaPlt frm = OpenPlot(emAnaPltMode.Guinier, WriteDat("a.dat", 1000));
+            AnaConf().ANA_SYSTEM_INFO.AutorgExe = AUTORG_EXE;
+            Set(frm, "m_iFileListSelectIndex", 0);
+
+            // the dialog shows the command-line autorg's fit (q 0.005..0.04, Rg 30) and its q·Rg limit
+            string sLimit = "";
+            Answer(f =>
+            {
+                if (!(f is fmGuiAnalysis) || !f.Visible)
+                {
+                    return false;
+                }
+                sLimit = ((Label)Get(f, "lblLimit")).Text;
+                return Fill(f);
+            }, () => Call(frm, "autoautorgToolStripMenuItem_Click", null, EventArgs.Empty));
+
+            Assert.Equal("0.15 - 1.20", sLimit);
+            Assert.Equal(emAutorgAppIndex.Autorg, Results(frm)[0].emAutorg);
         }
         #endregion
 

@@ -55,6 +55,18 @@ namespace System.Windows.Forms.DataVisualization.Charting
         #endregion
 
         #region drawing
+        protected override void OnHandleCreated(EventArgs e)
+        {
+            base.OnHandleCreated(e);
+            // The framework chart is redrawn when its form is refreshed; Mono's Form.Refresh invalidates only the
+            // form's own children, so the chart follows the form's invalidation itself.
+            Form frm = FindForm();
+            if (frm != null)
+            {
+                frm.Invalidated += delegate { Invalidate(); };
+            }
+        }
+
         protected override void OnPaint(PaintEventArgs e)
         {
             try
@@ -137,11 +149,12 @@ namespace System.Windows.Forms.DataVisualization.Charting
             cPane.Title.IsVisible = lstTitle.Count > 0;
             setFont(cPane.Title.FontSpec, Font, ForeColor);
 
-            // Plot area given in percent of the chart
+            // Plot area given in percent of the chart area, which lies below the titles as on the framework chart
             if (!cArea.InnerPlotPosition.Auto)
             {
                 ElementPosition ep = cArea.InnerPlotPosition;
-                cPane.Chart.Rect = new RectangleF(Width * ep.X / 100f, Height * ep.Y / 100f, Width * ep.Width / 100f, Height * ep.Height / 100f);
+                float fTop = cPane.Title.IsVisible ? cPane.Margin.Top + cPane.Title.FontSpec.BoundingBox(g, cPane.Title.Text, 1f).Height : 0f;
+                cPane.Chart.Rect = new RectangleF(Width * ep.X / 100f, fTop + (Height - fTop) * ep.Y / 100f, Width * ep.Width / 100f, (Height - fTop) * ep.Height / 100f);
             }
 
             // Series

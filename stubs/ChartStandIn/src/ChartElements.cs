@@ -153,13 +153,22 @@ namespace System.Windows.Forms.DataVisualization.Charting
         public double Minimum
         {
             get { return double.IsNaN(m_dMinimum) ? m_dAutoMin : m_dMinimum; }
-            set { m_dMinimum = value; m_dAutoMin = double.NaN; }
+            set { m_dMinimum = value; m_dAutoMin = double.NaN; invalidate(); }
         }
 
         public double Maximum
         {
             get { return double.IsNaN(m_dMaximum) ? m_dAutoMax : m_dMaximum; }
-            set { m_dMaximum = value; m_dAutoMax = double.NaN; }
+            set { m_dMaximum = value; m_dAutoMax = double.NaN; invalidate(); }
+        }
+
+        // As on the framework chart, a new range is drawn at the next paint.
+        private void invalidate()
+        {
+            if (m_cArea.m_cChart != null)
+            {
+                m_cArea.m_cChart.Invalidate();
+            }
         }
 
         public double Interval { get; set; } = double.NaN;
