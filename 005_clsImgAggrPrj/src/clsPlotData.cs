@@ -23,7 +23,7 @@ namespace clsImgAggrPrj
         TwoTheta = 6,
         r_mm = 7,
         /// <summary>単位の書かれていないファイル</summary>
-        Others = 8,
+        Others = e,
     }
 
     /// <summary>

@@ -3,6 +3,7 @@
 Set_xdata (X labels), Set_ydata (frame ids), ResetCount, then one Set_zdata per frame,
 then SurfacePlot, which shows the plot and returns when its window is closed.
 """
+import gc
 import numpy as np
 import matplotlib.pyplot as plt
 
@@ -55,6 +56,8 @@ def SurfacePlot(zmin, zmax, mode, title, text_path, image_path, colormap, x_titl
     ax.set_zlabel(z_title)
     plt.show()
     plt.close(fig)
+    del fig, ax
+    gc.collect()
 
 
 def Close():

@@ -968,7 +968,7 @@ namespace PointPickViewer
             this.lblTransmittance.ForeColor = System.Drawing.Color.MediumBlue;
             this.lblTransmittance.Location = new System.Drawing.Point(104, 100);
             this.lblTransmittance.Name = "lblTransmittance";
-            this.lblTransmittance.Size = new System.Drawing.Size(133, 12);
+            this.lblTransmittance.Size = new System.Drawing.Size(133, 16);
             this.lblTransmittance.TabIndex = 57;
             this.lblTransmittance.Text = "123456789012345678901234567890";
             // 

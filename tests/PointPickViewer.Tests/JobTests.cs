@@ -1,9 +1,13 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
+using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using PointPickViewer;
+using Python.Runtime;
 using Xunit;
 
 /// <summary>Jobs 1-5, 7 of PointPickViewer through fmMain, on f_0001..0003.dat.</summary>
@@ -73,6 +77,13 @@ public class JobTests
             Assert.StartsWith("0.1000", Ui.Get<Label>(frm, "lblQ").Text);
             Assert.StartsWith("1.2130", Ui.Get<Label>(frm, "lblI").Text);
             Assert.Equal("0.80000", Ui.Get<Label>(frm, "lblTransmittance").Text);
+            // Mono paints nothing in a label shorter than a line of its font: the value must show in blue
+            Label lblT = Ui.Get<Label>(frm, "lblTransmittance");
+            using (var bmp = new Bitmap(lblT.Width, lblT.Height))
+            {
+                lblT.DrawToBitmap(bmp, new Rectangle(0, 0, lblT.Width, lblT.Height));
+                Assert.Contains(Enumerable.Range(0, bmp.Width * bmp.Height).Select(i => bmp.GetPixel(i % bmp.Width, i / bmp.Width)), c => c.R < 100 && c.B > 150);
+            }
             Assert.Equal("0002:", Ui.Get<Label>(frm, "lblFileId").Text);
             Assert.Equal(new[] { 1.213 }, Ui.SeriesY(frm, "ActivePointPick"));
         });
@@ -126,7 +137,69 @@ public class JobTests
         string[] arrMatrix = File.ReadAllLines(Path.Combine(sDir, "matrix.dat"));
         Assert.Equal(50, arrMatrix.Count(s => !s.StartsWith("#")));
         Assert.Equal(4, arrMatrix.Last().Split('\t').Length);
-        Assert.True(new FileInfo(Path.Combine(sDir, "PointPick.png")).Length > 0);
+        // "point: 0.1000000" stands centred above the plot frame (the first row dark over most of the width)
+        using (Bitmap bmp = new Bitmap(Path.Combine(sDir, "PointPick.png")))
+        {
+            Func<int, int, bool> fnDark = (x, y) => bmp.GetPixel(x, y).GetBrightness() < 0.5f;
+            int iFrameTop = Enumerable.Range(0, bmp.Height).First(y => Enumerable.Range(bmp.Width / 5, bmp.Width * 3 / 5).Count(x => fnDark(x, y)) > bmp.Width * 3 / 10);
+            Assert.Contains(Enumerable.Range(0, iFrameTop), y => Enumerable.Range(bmp.Width / 2 - 60, 120).Any(x => fnDark(x, y)));
+        }
+    }
+
+    static void CloseFigure()
+    {
+        string sCode = "import tkinter; t = tkinter.Tk(); t.withdraw(); [t.tk.call('send', i, 'eval [wm protocol . WM_DELETE_WINDOW]') for i in t.tk.call('winfo', 'interps') if i.startswith('matplotlib')]";
+        Process.Start(new ProcessStartInfo("/usr/bin/python3", "-c \"" + sCode + "\"") { UseShellExecute = false }).WaitForExit();
+    }
+
+    /// <summary>matplotlib stays loaded from test to test: the backend is switched in the running interpreter.</summary>
+    static void SwitchBackend(string sBackend)
+    {
+        using (Py.GIL())
+        {
+            dynamic plt = Py.Import("matplotlib.pyplot");
+            plt.switch_backend(sBackend);
+        }
+    }
+
+    [Fact]
+    public void J7_CloseAfterTwo3dPlots_Exits()
+    {
+        string[] arrFile = Ui.WriteDat(Ui.TempDir());
+        Environment.SetEnvironmentVariable("PYTHONPATH", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "py"));
+        Environment.SetEnvironmentVariable("MPLBACKEND", "Agg");
+        var sw = new Stopwatch();
+        Ui.Run(new string[0], frm =>
+        {
+            Ui.Drop(frm, arrFile);
+            Ui.SetPoint(frm, 0.1m);
+            clsPythonFunc cPython = Ui.Get<clsPythonFunc>(frm, "_cPython");
+            Ui.Answer(DialogResult.OK, f =>
+            {
+                if (f is fmPlotSetting) { Ui.Get<Button>(f, "btnPlot").PerformClick(); }
+                else { f.DialogResult = DialogResult.OK; }
+            });
+            Action fnPlot = () =>
+            {
+                Ui.Call(frm, "btnAllPlot_Click", null, EventArgs.Empty);
+                // the user closes the figure with its close button: Tk's send runs the window's WM_DELETE_WINDOW handler
+                Ui.Wait(() => { CloseFigure(); return Ui.Get<Thread>(cPython, "ShowPlotThread") == null; }, 60000);
+                Assert.Null(Ui.Get<Thread>(cPython, "ShowPlotThread"));
+            };
+            // an Agg plot starts Python, then two plots in Tk windows as the program shows them
+            fnPlot();
+            SwitchBackend("TkAgg");
+            fnPlot();
+            fnPlot();
+            // back to the other tests' backend; timed with Close, as the plots' leftovers may be collected in either
+            sw.Start();
+            SwitchBackend("Agg");
+            Ui.Answer(DialogResult.No);
+            frm.Close();
+            sw.Stop();
+            Assert.True(frm.IsDisposed);
+        });
+        Assert.True(sw.Elapsed.TotalSeconds < 5, "Close took " + sw.Elapsed.TotalSeconds + " s");
     }
 
     [Fact]

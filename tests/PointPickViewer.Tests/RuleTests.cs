@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using PointPickViewer;
+using Python.Runtime;
 using Xunit;
 
 /// <summary>Rules the jobs rest on: what a load accepts, which row a point picks, what Set refuses.</summary>
@@ -46,5 +48,34 @@ public class RuleTests
             Ui.SetPoint(frm, 0.1051m);
             Assert.Equal(new[] { 0.546, 1.092, 1.638 }, Ui.SeriesY(frm, "PointPick"));
         });
+    }
+
+    [Fact]
+    public void Unitless_LoadAsOthers_3dPlotOpens()
+    {
+        string[] arrFile = Ui.WriteDat(Ui.TempDir());
+        foreach (string s in arrFile) { File.WriteAllLines(s, File.ReadAllLines(s).Where(l => !l.StartsWith("#"))); }
+        Environment.SetEnvironmentVariable("PYTHONPATH", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "py"));
+        Environment.SetEnvironmentVariable("MPLBACKEND", "Agg");
+        long lRows = 0;
+        Ui.Run(new string[0], frm =>
+        {
+            Ui.Drop(frm, arrFile);
+            Ui.SetPoint(frm, 0.1m);
+            Assert.Equal("Others", Ui.Get<Label>(frm, "lblOutputType").Text);
+            Ui.Answer(DialogResult.OK, f =>
+            {
+                if (f is fmPlotSetting) { Ui.Get<Button>(f, "btnPlot").PerformClick(); }
+                else { f.DialogResult = DialogResult.OK; }
+            });
+            Ui.Call(frm, "btnAllPlot_Click", null, EventArgs.Empty);
+            Ui.Wait(() => Ui.Get<bool>(Ui.Get<clsPythonFunc>(frm, "_cPython"), "OnPrc_ShowPlot") == false, 60000);
+            using (Py.GIL())
+            {
+                dynamic m = Py.Import("PointPickViewerPlot");
+                lRows = (long)m._zdata.__len__();
+            }
+        });
+        Assert.Equal(3, lRows);
     }
 }
