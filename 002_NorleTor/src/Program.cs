@@ -15,8 +15,8 @@ namespace NorleTor
             // This must run before any window is created, or it throws.
             Application.SetCompatibleTextRenderingDefault(false);
             Application.Run(new fmMain(args));
-            // Windows still open when the main window closes (plot windows) would be left to Mono's finalizers at
-            // exit, which fail in their double buffers (exit code 255); ExitThread disposes them here instead.
+            // Windows still open when the main window closes (plot windows) are disposed here, not left to the
+            // finalizers at exit.
             Application.ExitThread();
         }
     }
