@@ -166,19 +166,14 @@ public class JobTests
     public void J7_CloseAfterTwo3dPlots_Exits()
     {
         string[] arrFile = Ui.WriteDat(Ui.TempDir());
-        Environment.SetEnvironmentVariable("PYTHONPATH", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "py"));
-        Environment.SetEnvironmentVariable("MPLBACKEND", "Agg");
+        Ui.UsePlotScript();
         var sw = new Stopwatch();
         Ui.Run(new string[0], frm =>
         {
             Ui.Drop(frm, arrFile);
             Ui.SetPoint(frm, 0.1m);
             clsPythonFunc cPython = Ui.Get<clsPythonFunc>(frm, "_cPython");
-            Ui.Answer(DialogResult.OK, f =>
-            {
-                if (f is fmPlotSetting) { Ui.Get<Button>(f, "btnPlot").PerformClick(); }
-                else { f.DialogResult = DialogResult.OK; }
-            });
+            Ui.Answer(DialogResult.OK, Ui.PressPlot);
             Action fnPlot = () =>
             {
                 Ui.Call(frm, "btnAllPlot_Click", null, EventArgs.Empty);

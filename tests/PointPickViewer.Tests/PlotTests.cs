@@ -13,20 +13,13 @@ public class PlotTests
     public void J6_Plot3d_SendsFramesToPython()
     {
         string[] arrFile = Ui.WriteDat(Ui.TempDir());
-        // The script is imported from <exe dir>/py; under the test runner the exe is the runner's, so the
-        // copy beside the tests is put on the path.
-        Environment.SetEnvironmentVariable("PYTHONPATH", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "py"));
-        Environment.SetEnvironmentVariable("MPLBACKEND", "Agg");
+        Ui.UsePlotScript();
         long lRows = 0, lIds = 0, lX = 0, lZ = 0;
         Ui.Run(new string[0], frm =>
         {
             Ui.Drop(frm, arrFile);
             Ui.SetPoint(frm, 0.1m);
-            List<string> lstSeen = Ui.Answer(DialogResult.OK, f =>
-            {
-                if (f is fmPlotSetting) { Ui.Get<Button>(f, "btnPlot").PerformClick(); }
-                else { f.DialogResult = DialogResult.OK; }
-            });
+            List<string> lstSeen = Ui.Answer(DialogResult.OK, Ui.PressPlot);
             Ui.Call(frm, "btnAllPlot_Click", null, EventArgs.Empty);
             clsPythonFunc cPython = Ui.Get<clsPythonFunc>(frm, "_cPython");
             Ui.Wait(() => Ui.Get<bool>(cPython, "OnPrc_ShowPlot") == false, 60000);

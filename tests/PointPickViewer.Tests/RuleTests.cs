@@ -55,19 +55,14 @@ public class RuleTests
     {
         string[] arrFile = Ui.WriteDat(Ui.TempDir());
         foreach (string s in arrFile) { File.WriteAllLines(s, File.ReadAllLines(s).Where(l => !l.StartsWith("#"))); }
-        Environment.SetEnvironmentVariable("PYTHONPATH", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "py"));
-        Environment.SetEnvironmentVariable("MPLBACKEND", "Agg");
+        Ui.UsePlotScript();
         long lRows = 0;
         Ui.Run(new string[0], frm =>
         {
             Ui.Drop(frm, arrFile);
             Ui.SetPoint(frm, 0.1m);
             Assert.Equal("Others", Ui.Get<Label>(frm, "lblOutputType").Text);
-            Ui.Answer(DialogResult.OK, f =>
-            {
-                if (f is fmPlotSetting) { Ui.Get<Button>(f, "btnPlot").PerformClick(); }
-                else { f.DialogResult = DialogResult.OK; }
-            });
+            Ui.Answer(DialogResult.OK, Ui.PressPlot);
             Ui.Call(frm, "btnAllPlot_Click", null, EventArgs.Empty);
             Ui.Wait(() => Ui.Get<bool>(Ui.Get<clsPythonFunc>(frm, "_cPython"), "OnPrc_ShowPlot") == false, 60000);
             using (Py.GIL())

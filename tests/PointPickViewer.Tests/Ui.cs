@@ -88,6 +88,21 @@ static class Ui
 
     [ThreadStatic] static System.Windows.Forms.Timer s_tm;
 
+    /// <summary>The 3D plot's script is imported from <exe dir>/py; under the test runner the exe is the runner's, so the
+    /// copy beside the tests is put on the path, with matplotlib's Agg backend.</summary>
+    public static void UsePlotScript()
+    {
+        Environment.SetEnvironmentVariable("PYTHONPATH", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "py"));
+        Environment.SetEnvironmentVariable("MPLBACKEND", "Agg");
+    }
+
+    /// <summary>Answer for btnAllPlot_Click: Plot in fmPlotSetting, OK in any other dialog.</summary>
+    public static void PressPlot(Form f)
+    {
+        if (f is fmPlotSetting) { Get<Button>(f, "btnPlot").PerformClick(); }
+        else { f.DialogResult = DialogResult.OK; }
+    }
+
     public static object Call(object o, string sName, params object[] args)
     {
         MethodInfo mi = o.GetType().GetMethods(BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance)
