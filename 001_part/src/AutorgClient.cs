@@ -64,7 +64,7 @@ public class AutorgClient
             Stream stream = client.GetStream();
 
             
-            ASCIIEncoding encoder = new ASCIIEncoding();
+            UTF8Encoding encoder = new UTF8Encoding();
             String message = "";
 
             List<String>.Enumerator arg = args.GetEnumerator();
@@ -204,7 +204,11 @@ public class AutorgClient
     {
         List<String> request = new List<String>();
         request.Add(STOP_SERVER);
-        Request(ref request);
+        if (Request(ref request).Count == 0)
+        {
+            Console.WriteLine("Can't connect to the autorg_kek server!");
+            Environment.ExitCode = 1;
+        }
     }
 
     public static void ShowHelp()
@@ -249,7 +253,11 @@ public class AutorgClient
 
         request.Add(EXECUTE);
                 
-        Request(ref request);              
+        if (Request(ref request).Count == 0)
+        {
+            Console.WriteLine("Can't connect to the autorg_kek server!");
+            Environment.ExitCode = 1;
+        }
 
     }
 

@@ -124,7 +124,7 @@ namespace NorleTor
                 return false;
             }
 
-            // クライアントは接続できない時も終了コード 0 で、結果ファイルを作らない
+            // サーバーが結果ファイルを書かなかった時も失敗とする
             if (!File.Exists(_sTempFile))
             {
                 ErrMsg = "Can't connect to the autorg_kek server!";

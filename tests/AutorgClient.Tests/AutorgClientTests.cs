@@ -75,6 +75,25 @@ namespace AutorgClient.Tests
         }
 
         [Fact]
+        public void FitsFileWithNonAsciiPath()
+        {
+            StartServer(_sTemp);
+            string sA = WriteCurve(Path.Combine(_sTemp, "試料_é.dat"), 30);
+            string sOut = Path.Combine(_sTemp, "out.csv");
+
+            Assert.Equal(0, Run(CLIENT, $"\"{sA}\" -o \"{sOut}\"", _sTemp, true).Item1);
+            Assert.StartsWith(sA + ",", File.ReadAllLines(sOut)[1]);
+        }
+
+        [Fact]
+        public void ExecuteWithoutServerFails()
+        {
+            Tuple<int, string> res = Run(CLIENT, "a.dat -o out.csv", _sTemp, true);
+            Assert.Equal(1, res.Item1);
+            Assert.Contains("Can't connect to the autorg_kek server!", res.Item2);
+        }
+
+        [Fact]
         public void SerialAnalyzerExampleRunsTwiceAndWritesResults()
         {
             string sDat = Path.Combine(_sTemp, "F:", "Guinier", "Data", "20161006", "OA01", "Backsub");
