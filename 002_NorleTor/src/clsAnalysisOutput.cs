@@ -713,7 +713,7 @@ namespace NorleTor
                         // data-row builders, or the header and the data columns stop lining up.
                         if (dFactor[fix] == 1.0f)
                         {
-                            if (this._bYLog == false)
+                            if (emCls.Equals(emAnaPltMode.Log) && this._bYLog == false)
                             {
                                 if (jjx >= 3)
                                 {
