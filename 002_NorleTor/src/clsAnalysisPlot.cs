@@ -250,6 +250,7 @@ namespace NorleTor
                 if (m_arrAnaInfo.Count > iIdx)
                 {
                     retInfo = m_arrAnaInfo[iIdx];
+                    bRet = true;
                 }
             }
             catch (Exception ex)
@@ -370,6 +371,7 @@ namespace NorleTor
                     eRet = emStdState.Scale;
                     break;
                 case "CNorm":
+                case "Concentration":
                     eRet = emStdState.CNorm;
                     break;
                 case "Factor":
