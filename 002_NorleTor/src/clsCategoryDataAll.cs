@@ -201,7 +201,7 @@ namespace NorleTor
             //
             // Dark region数値を平均以外
             // 
-            if ( cDarkData != null )
+            if ( cDarkData != null && cDarkData.ChAve != null )
             {
                 //
                 // Darkデータが登録済みなので、処理を実施する.
@@ -907,12 +907,15 @@ namespace NorleTor
             double  dDarkI1Ave   = 0;
 
             // Dark is the baseline, so it is reported with 0 subtracted. Every other category
-            // assumes Dark has a channel average.
+            // subtracts the Dark channel average when one exists.
             if ( !cCat.Category.Equals(emFileCategory.Dark) )
             {
                 clsCategoryDataInfo dataDark = GetCategoryDataInfo(emFileCategory.Dark);
-                dDarkI0Ave = dataDark.ChAve.GetCh(iCol0Index).dCh;  
-                dDarkI1Ave = dataDark.ChAve.GetCh(iCol1Index).dCh;  
+                if ( dataDark.ChAve != null )
+                {
+                    dDarkI0Ave = dataDark.ChAve.GetCh(iCol0Index).dCh;  
+                    dDarkI1Ave = dataDark.ChAve.GetCh(iCol1Index).dCh;  
+                }
             }
                 
             double  dAveTransmittance   = 0;
@@ -986,8 +989,9 @@ namespace NorleTor
                     }
                     else
                     {
-                        // Files with no channel values fall back to the category average, so they
-                        // still count toward the divisor.
+                        // Files with no channel values fall back to the category average when one
+                        // exists, and they still count toward the divisor.
+                        if ( cCat.ChAve == null ) continue;
                         dVal0 = cCat.ChAve.GetCh(iCol0Index).dCh - dDarkI0Ave;  
                         dI0 += dVal0;
                         dVal1 = cCat.ChAve.GetCh(iCol1Index).dCh - dDarkI1Ave;  
@@ -1322,6 +1326,7 @@ namespace NorleTor
                 if ( bGetCounterFilePath )
                 {
                     cCat.CounterFile = cCounter.FileName;
+                    cRetCategoryData.CounterFile = cCounter.FileName;
                     SetCategoryDataInfo(cCat.Category, cCat, 0);
                 }
 
