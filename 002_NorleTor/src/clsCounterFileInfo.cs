@@ -137,7 +137,7 @@ namespace NorleTor
                 return false;
             }
 
-            // Needed because the catch block below sets m_arrItem to null.
+            // Ensures the list exists before it is cleared.
             if (m_arrItem == null)
             {
                 m_arrItem = new List<clsCounterItemInfo>();
@@ -166,7 +166,7 @@ namespace NorleTor
                         {
                             spBuf = buf.Split(split);
                             dVal = 0.0;
-                            if (spBuf.Length >= iCntMax)
+                            if (spBuf.Length > iCntMax)
                             {
                                 clsCounterItemInfo cInfo = new clsCounterItemInfo();
                                 stCounterFactor[] arrFactor = new stCounterFactor[cFacility.CounterFile.Count];
@@ -209,7 +209,7 @@ namespace NorleTor
                 }
                 catch (Exception ex)
                 {
-                    m_arrItem = null;
+                    m_arrItem = new List<clsCounterItemInfo>();
                     ErrMsg = ex.Message;
                     ErrStackTrace = ex.StackTrace;
                     bRet = false;
@@ -270,7 +270,7 @@ namespace NorleTor
                     bRet = true;
                 }
             }
-            else if (this.GetCounterInfo(sRemovePath, sColNo, false, ref retValue))
+            else if (this.GetCounterInfo(sFileName, sColNo, false, ref retValue))
             {
                 if (!clsCommonUtil.checkDoubleValueEnable(retValue))
                 {
