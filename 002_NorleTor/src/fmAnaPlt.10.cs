@@ -325,7 +325,7 @@ namespace NorleTor
 
                 }
             }
-            return new clsDblRange(MaxVal, MinVal);
+            return new clsDblRange(MinVal, MaxVal);
         }
 
         /// <summary>
