@@ -819,21 +819,26 @@ namespace NorleTor
 				chtMain.ChartAreas[0].AxisY.TitleFont = chtMain.ChartAreas[0].AxisX.LabelStyle.Font;
 
 				//Captureキャプチャ
-				_cOutput.SaveControlImage(chtMain, bmp, iSpace, sFile);
+				try
+				{
+					_cOutput.SaveControlImage(chtMain, bmp, iSpace, sFile);
+				}
+				finally
+				{
+					// Chartを元に戻す
+					chtMain.Width = w;
+					chtMain.Height = h;
 
-				// Chartを元に戻す
-				chtMain.Width = w;
-				chtMain.Height = h;
+					chtMain.ChartAreas[0].AxisX.LabelStyle.Font = fnt;
+					chtMain.ChartAreas[0].AxisY.LabelStyle.Font = fnt;
+					chtMain.ChartAreas[0].AxisX.TitleFont = fnt;
+					chtMain.ChartAreas[0].AxisY.TitleFont = fnt;
 
-				chtMain.ChartAreas[0].AxisX.LabelStyle.Font = fnt;
-				chtMain.ChartAreas[0].AxisY.LabelStyle.Font = fnt;
-				chtMain.ChartAreas[0].AxisX.TitleFont = fnt;
-				chtMain.ChartAreas[0].AxisY.TitleFont = fnt;
+					chtMain.AntiAliasing = AntiAliasingStyles.None;
+					chtMain.Dock = DockStyle.Fill;
 
-				chtMain.AntiAliasing = AntiAliasingStyles.None;
-				chtMain.Dock = DockStyle.Fill;
-
-				clsGuiUtil.EndUpdate(chtMain);
+					clsGuiUtil.EndUpdate(chtMain);
+				}
 				bRet = true;
 			}
 			catch (Exception ex)

@@ -220,6 +220,15 @@ namespace AnalysisTool.Tests
             Answer("OK", f => Fill(f, "rdoSclPeak", true, "txtSclMin", "0.1", "txtSclMax", "0.2"), () => Call(frm, "scaleToolStripMenuItem_Click", null, EventArgs.Empty));
             Assert.Equal(0.25, ((List<clsAnalysisInfo>)Get(frm, "m_arrAnalysisList"))[1].cShowData.dFactor, 9);
         }
+
+        [Fact]
+        public void CaptureFailurePutsTheChartBack()
+        {
+            fmAnaPlt frm = OpenPlot("btnLnY_Click", WriteDat("a.dat", 1000));
+            object[] arrArg = { Path.Combine(_sTemp, "none", "cap.png"), false, 0, 640, 480, "" };
+            Assert.False((bool)Call(frm, "CapturePlot", arrArg));
+            Assert.Equal(DockStyle.Fill, Chart(frm).Dock);
+        }
         #endregion
 
         #region helpers
