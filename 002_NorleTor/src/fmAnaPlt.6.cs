@@ -660,11 +660,12 @@ namespace NorleTor
                 // ファイルリストでソート
                 string sErrMsg = "";
                 List<string> sortList = new List<string>();
-                // If sorting fails the handler returns while the controls are still disabled by
-                // SetCtrl_Enabled(false) above.
+                // If sorting fails the controls disabled by SetCtrl_Enabled(false) above are
+                // enabled again before the handler returns.
                 if (!clsCommonUtil.sortList(fileName, ref sortList, ref sErrMsg))
                 {
                     clsCommonUtil.showMsg(sErrMsg);
+                    SetCtrl_Enabled(true);
                     return;
                 }
 
