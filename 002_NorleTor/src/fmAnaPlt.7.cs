@@ -28,23 +28,25 @@ namespace NorleTor
             bool bKeyPress = false;
             if (
                 (e.KeyData < Keys.D0 || e.KeyData > Keys.D9) &&
-                (e.KeyData < Keys.NumPad0 || e.KeyValue > (int)Keys.NumPad9) &&
+                (e.KeyData < Keys.NumPad0 || e.KeyData > Keys.NumPad9) &&
+                !e.Control && !e.Alt &&
                 e.KeyData != Keys.Back &&
                 e.KeyData != Keys.Decimal &&
                 e.KeyData != Keys.Delete &&
                 e.KeyData != Keys.Return &&
-                e.KeyData != Keys.Left &&
-                e.KeyData != Keys.Right &&
-                e.KeyData != Keys.Home &&
-                e.KeyData != Keys.End &&
+                e.KeyCode != Keys.Left &&
+                e.KeyCode != Keys.Right &&
+                e.KeyCode != Keys.Home &&
+                e.KeyCode != Keys.End &&
                 e.KeyData != Keys.OemMinus &&
                 e.KeyData != Keys.OemPeriod
                 )
             {
                 bKeyPress = true;
             }
-            // Any key outside the list is swallowed. KeyData carries modifier bits, so Shift or
-            // Ctrl with a digit falls outside the D0–D9 range and is blocked too. SuppressKeyPress
+            // Any key outside the list is swallowed. KeyData carries modifier bits, so Shift with
+            // a digit or letter falls outside the D0–D9 range and is blocked too; Ctrl and Alt
+            // shortcuts (copy, paste) and Shift with the caret keys (selection) pass. SuppressKeyPress
             // also stops the KeyPress event, so the character never reaches the box.
             e.SuppressKeyPress = bKeyPress;
             e.Handled = bKeyPress;
