@@ -759,10 +759,11 @@ namespace NorleTor
                 //autorg_kekを閉じる
                 clsFuncAutorg clsAutorg = new clsFuncAutorg(true, "", false);
                 // Asks the server to close, then polls every 500 ms until its process is gone.
-                // There is no time limit, and the window thread stays blocked for the whole wait.
+                // The wait is limited to 20 polls, and the window thread stays blocked for the whole wait.
                 clsAutorg.CloseAutorg_talvitec_server();
                 
-                for (bool bLoop = true; bLoop; )
+                int iWaitCnt = 0;
+                for (bool bLoop = true; bLoop && iWaitCnt < 20; ++iWaitCnt)
                 {
                     System.Threading.Thread.Sleep(500);
 

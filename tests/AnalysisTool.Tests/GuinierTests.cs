@@ -181,6 +181,35 @@ namespace AnalysisTool.Tests
 
         #region faults
         [Fact]
+        public void CloseGivesUpOnAServerThatDoesNotStop()
+        {
+            // a process named autorg_talvitec that -P does not reach: the runtime copy running the csharp shell
+            string sShell = Path.Combine(Path.GetDirectoryName(typeof(object).Assembly.Location), "csharp.exe");
+            ProcessStartInfo cInfo = new ProcessStartInfo(Path.Combine(BIN, "autorg_talvitec", "autorg_talvitec"), "\"" + sShell + "\"");
+            cInfo.UseShellExecute = false;
+            cInfo.RedirectStandardInput = true;
+            cInfo.RedirectStandardOutput = true;
+            Main();
+            Stopwatch sw = new Stopwatch();
+            using (Process cProc = Process.Start(cInfo))
+            {
+                // ends it after 30 s, so that a close that waits for it without limit comes back
+                using (new System.Threading.Timer(s => { if (!cProc.HasExited) cProc.Kill(); }, null, 30000, Timeout.Infinite))
+                {
+                    sw.Start();
+                    Main().Close();
+                    sw.Stop();
+                }
+                if (!cProc.HasExited)
+                {
+                    cProc.Kill();
+                }
+                cProc.WaitForExit();
+            }
+            Assert.InRange(sw.Elapsed.TotalSeconds, 0, 20);
+        }
+
+        [Fact]
         public void FitNeedsThreePointsAndAFallingCurve()
         {
             clsAnalysisInfo cAna = Load(WriteDat("a.dat", 1000));
