@@ -209,13 +209,13 @@ namespace FileManager
                         // A digit sorts after a non-digit at the same position.
                         return 1;
                     }
-                    int num1, num2;
+                    long num1, num2;
                     num1 = x[xIdx++] - '0';
                     num2 = y[yIdx++] - '0';
                     while (xIdx < xLen && char.IsDigit(x[xIdx]))
                     {
                         // A digit run is read as a whole number, so "10" is greater than "9"; a
-                        // very long run can overflow int.
+                        // very long run can overflow long.
                         num1 = (num1 * 10) + (x[xIdx++] - '0');
                     }
                     while (yIdx < yLen && char.IsDigit(y[yIdx]))
