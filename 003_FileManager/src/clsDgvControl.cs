@@ -147,9 +147,9 @@ namespace FileManager
             }
             set
             {
-                // Lets only DataGridViewButtonCell itself or its base types be the template, not
-                // subclasses of it.
-                if (value != null && !value.GetType().IsAssignableFrom(typeof(DataGridViewButtonCell)))
+                // Lets only DataGridViewButtonCell itself or its subclasses be the template, not
+                // other cell types.
+                if (value != null && !typeof(DataGridViewButtonCell).IsAssignableFrom(value.GetType()))
                 {
                     throw new InvalidCastException("Specify a type derived from DataGridViewButtonCell.");
                 }
