@@ -104,6 +104,7 @@ namespace FileManager
             string sTempFile;
             long lTempNum = _number;
             bool bForceRename = false;
+            string[] sTempFiles = (string[])_TargrtFile.Clone();
             for (int ii = 0; ii < _TargrtFile.Length; ii++)
             {
                 sTempFile = _TargrtFile[ii];
@@ -120,13 +121,17 @@ namespace FileManager
                         // 最初にファイルがかぶったら強制通過
                         // 一時ファイルパスに一度対象を移動してからリネームを行う
                         bForceRename = true;
-                        sTempFile = TempDirFixFileName(sTempFile);
+                        for (int jj = ii; jj < sTempFiles.Length; jj++)
+                        {
+                            sTempFiles[jj] = TempDirFixFileName(sTempFiles[jj]);
+                        }
+                        sTempFile = sTempFiles[ii];
                     }
                 }
                 else
                 {
-                    // 一時ファイルパスに一度対象を移動してからリネームを行う
-                    sTempFile = TempDirFixFileName(sTempFile);
+                    // 対象は一時ファイルパスに移動済み
+                    sTempFile = sTempFiles[ii];
                 }
 
                 // The target name is built from the original extension and the next number: prefix
