@@ -391,7 +391,7 @@ namespace FileManager
         /// </summary>
         public virtual void Dispose()
         {
-            targetControl.Invalidate();
+            targetControl.Invalidate(true);
         }
     }
     #endregion
