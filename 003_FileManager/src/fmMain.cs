@@ -64,6 +64,10 @@ namespace FileManager
         private System.Threading.Thread PrcThread = null;
         private bool OnPrcThread = false;
         private bool _BeforeCheckbox = false;
+        /// <summary>
+        /// Set when the user confirmed closing during a run; the form closes once the worker ends.
+        /// </summary>
+        private bool _CloseAfterPrc = false;
         private string _StatusMsg = "";
         /// <summary>
         /// Debug-only placeholder: in debug mode the number is put in place of this text inside the
@@ -1080,8 +1084,8 @@ namespace FileManager
 
         private void fmMain_FormClosed(object sender, FormClosedEventArgs e)
         {
-            // Closing during a run disposes the manager while the worker thread may still be using
-            // it.
+            // Closing during a run is put off until the worker ends, so the manager is not in use
+            // here.
             if(_FileManage != null)
             {
                 _FileManage.Dispose();
@@ -1101,9 +1105,21 @@ namespace FileManager
                 // Cancel and No both keep the form open.
                 if (!res.Equals(DialogResult.Yes))
                 {
+                    _CloseAfterPrc = false;
                     e.Cancel = true;
                     return;
                 }
+                if (PrcThread != null && PrcThread.IsAlive)
+                {
+                    // 処理終了後に閉じる
+                    _CloseAfterPrc = true;
+                    e.Cancel = true;
+                    return;
+                }
+            }
+            if (_CloseAfterPrc)
+            {
+                return;
             }
             // 終了メッセージ
             DialogResult dr = clsCommonUtil.ShowMsg(string.Format("Close {0}?", _AppName), MessageBoxButtons.YesNoCancel);
@@ -1815,6 +1831,11 @@ namespace FileManager
                 }
                 SetStatus(sMsg,0,false);
                 clsCommonUtil.ShowMsg(sMsg, MessageBoxButtons.OK);
+                if (_CloseAfterPrc)
+                {
+                    this.Close();
+                    return;
+                }
                 // 再ロードして初期状態に戻す
                 btnReload_Click(null, null);
             }
