@@ -295,6 +295,8 @@ namespace NorleTor
             _WorkPath = sWorkPath;
             _ParallelNum = iParallelNum;
             _Debug = bDebug;
+            _BeforeEnvironmentalVariables = System.Environment.GetEnvironmentVariable(STR_ENV_VAR_PYTHONNET_PYDLL) ?? "";
+            _BeforePath = System.Environment.GetEnvironmentVariable(STR_ENV_PATH) ?? "";
             // The interpreter must already be initialised when this runs, because the constructor
             // takes the GIL at once. Adding the path to sys.path lets the later
             // Py.Import("Worker") calls find the worker module.
@@ -412,8 +414,8 @@ namespace NorleTor
         private clsImgAggrPrj.stMainOrder ConvStOrder(clsOutputOrder cOrder)
         {
             List<clsImgAggrPrj.stEigerFileInfo> lstFile = new List<clsImgAggrPrj.stEigerFileInfo>();
-            // This list is created once per order, not once per file. Every stFile therefore
-            // receives all datalists gathered so far, including those of earlier files.
+            // This list is created once per order and cleared for each file, so every stFile
+            // receives only its own datalists.
             List<clsImgAggrPrj.stDatalistInfo> lstDatalists = new List<clsImgAggrPrj.stDatalistInfo>();
 
             //出力順番ループ
@@ -426,6 +428,7 @@ namespace NorleTor
                 //ファイルループ
                 for (int j = 0; j < cOrder.Orders[i].Files.Length; j++)
                 {
+                    lstDatalists.Clear();
                     stFile.File = cOrder.Orders[i].Files[j].File;
 
                     //データ種別ループ
