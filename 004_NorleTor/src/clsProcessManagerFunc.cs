@@ -197,7 +197,7 @@ namespace NorleTor
 
             //　並列処理数設定
             ParallelOptions opt = new ParallelOptions();
-            opt.MaxDegreeOfParallelism = ParallelMax;
+            opt.MaxDegreeOfParallelism = (ParallelMax < 0) ? -1 : ParallelMax;
 
             try
             {
@@ -272,7 +272,11 @@ namespace NorleTor
             bool bRet = false;
             // Works on a copy of the entry, so a concurrent replacement in the list does not
             // change the command read here.
-            clsProcessStatus cCheck = new clsProcessStatus(_arrStatus[iIndex]);
+            clsProcessStatus cCheck;
+            lock (_sys)
+            {
+                cCheck = new clsProcessStatus(_arrStatus[iIndex]);
+            }
 
             clsProcessOneFunc cExec = new clsProcessOneFunc(ExePath, cCheck.Command, bRedirect, bNoWindow, bUseShell);
             bRet = cExec.Execute();
@@ -490,7 +494,10 @@ namespace NorleTor
             // Stops the timer while the scan runs, so two ticks never overlap on _arrMonitor.
             _Monitor.Enabled = false;
 
-            SetMonitorStatus();
+            lock (_sys)
+            {
+                SetMonitorStatus();
+            }
 
             if (MonitorStop == false)
             {
@@ -532,10 +539,13 @@ namespace NorleTor
                     ///プロセス並列処理にてiRemain値分起動する
                     StartProcessParallel(iIndex, iRemain);
 
-                    for(int i = 0; i < iRemain; i++)
+                    lock (_sys)
                     {
-                        //監視配列に格納
-                        _arrMonitor.Add( _arrStatus[(iIndex + i)]);
+                        for(int i = 0; i < iRemain; i++)
+                        {
+                            //監視配列に格納
+                            _arrMonitor.Add( _arrStatus[(iIndex + i)]);
+                        }
                     }
 
                     _iExecIndex = (iIndex + iRemain);
