@@ -74,8 +74,7 @@ namespace NorleTor
                 string sSetEnvVarPYTHONNET_PYDLL = sPyHomDll;
 
                 _BeforeEnvironmentalVariables = "";
-                // If another value was already set, the new value puts the DLL name in front of
-                // the old one.
+                // If another value was already set, it is saved and replaced by the DLL name.
                 if (sEnvVarPYTHONNET_PYDLL!=null && sEnvVarPYTHONNET_PYDLL.ToString().Length > 0)
                 {
                     var v = sEnvVarPYTHONNET_PYDLL .ToString();
@@ -83,7 +82,7 @@ namespace NorleTor
                     if ( ! v.Equals(sPyHomDll))
                     {
                         //python?.dll
-                        sSetEnvVarPYTHONNET_PYDLL = sPyHomDll + sPyHomDll + ";" + _BeforeEnvironmentalVariables;
+                        sSetEnvVarPYTHONNET_PYDLL = sPyHomDll;
                     }
                 }
                 // Must be set before PythonEngine.Initialize, which reads it when loading the
