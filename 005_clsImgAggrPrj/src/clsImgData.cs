@@ -371,8 +371,8 @@ namespace clsImgAggrPrj
         private void setParallelImgData(clsImgData cDark, int iIdxY, double dFactor)
         {
             int x = 0;
-            // Any exception stops the rest of this row and is swallowed, so adjustStdData still
-            // reports success with the row left partly processed.
+            // Any exception stops the rest of this row and is passed on, so adjustStdData
+            // reports the failure with the row left partly processed.
             try
             {
                 for (x = 0; x < Width; x++)
@@ -383,7 +383,7 @@ namespace clsImgAggrPrj
             }
             catch (Exception ex)
             {
-
+                throw;
             }
         }
 
