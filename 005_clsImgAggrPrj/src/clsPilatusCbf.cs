@@ -331,7 +331,7 @@ namespace clsImgAggrPrj
             {
                 if (iEndArr == -1)
                 {
-                    iEndArr = byDataArr.Length;
+                    iEndArr = byDataArr.Length - 1;
                     retBool = false;
                 }
                 else if (iEndArr < iStartArr)
@@ -365,7 +365,7 @@ namespace clsImgAggrPrj
                 byte[] byTextData = null;
                 if(GetImageText(byDataArr,ref byTextData) == false)
                 {
-                    return retBool;
+                    return false;
                 }
                 if (SetHeaderData(byTextData) == false)
                 {
@@ -413,13 +413,14 @@ namespace clsImgAggrPrj
                 else
                 {
                     retBool = false;
-                    strErr = strErr + strMsg + "\r\n";
+                    strErr = strErr + strMsg + ErrMsg + "\r\n";
                 }
             }
             catch (Exception ex)
             {
                 ErrMsg = ex.Message;
                 ErrTrace = ex.StackTrace;
+                strErr = ex.Message;
                 retBool = false;
             }
             sw.Stop();
