@@ -308,7 +308,7 @@ namespace clsImgAggrPrj
             retStr = "###CBF: ";
             if (Version.Length > 0)
             {
-                retStr += string.Format("VERSION {0}\r\n", Version);
+                retStr += string.Format("{0}\r\n", Version);
             }
             retStr += ";\r\n";
             if (Detector.Length > 0)
@@ -321,7 +321,7 @@ namespace clsImgAggrPrj
             }
             if(PxSize.Length > 0)
             {
-                retStr += string.Format("# Pixel_size: {0}\r\n", PxSize);
+                retStr += string.Format("# Pixel_size {0}\r\n", PxSize);
             }
             if (Device.Length > 0)
             {
@@ -329,11 +329,11 @@ namespace clsImgAggrPrj
             }
             if (ExposureTime.Length > 0)
             {
-                retStr += string.Format("# Exposure_time: {0}\r\n", ExposureTime);
+                retStr += string.Format("# Exposure_time {0}\r\n", ExposureTime);
             }
             if (ExposurePeriod.Length > 0)
             {
-                retStr += string.Format("# Exposure_period: {0}\r\n", ExposurePeriod);
+                retStr += string.Format("# Exposure_period {0}\r\n", ExposurePeriod);
             }
             if (Tau.Length > 0)
             {
@@ -353,7 +353,7 @@ namespace clsImgAggrPrj
             }
             if (N_excudedPixels > 0)
             {
-                retStr += string.Format("# N_excluded_pixels: {0}\r\n", N_excudedPixels);
+                retStr += string.Format("# N_excluded_pixels = {0}\r\n", N_excudedPixels);
             }
             if (ExcludedPixels.Length > 0)
             {
