@@ -835,6 +835,9 @@ namespace clsImgAggrPrj
 
                 var tempStr = string.Format("SetImgByteData Err: {0}", ex.Message);
                 tempStr = string.Format(" --: {0}", ex.StackTrace);
+                ErrMsg = ex.Message;
+                ErrTrace = ex.StackTrace;
+                byArr = null;
             }
             return byArr;
         }
@@ -1245,23 +1248,27 @@ namespace clsImgAggrPrj
         {
             int iIndex = -1;
             List<int> arrTemp = new List<int>();
-            // Finds every entry whose tag matches IFD_TAG[19], and only the first one is updated.
-            arrTemp = m_arrIFDInfo.Select((item, index) => new { Index = index, Value = item }).Where(item => item.Value.stTag.iId == IFD_TAG[19].iId).Select(item => item.Index).ToList();
+            // Finds every entry whose tag matches IFD_TAG[12], and only the first one is updated.
+            arrTemp = m_arrIFDInfo.Select((item, index) => new { Index = index, Value = item }).Where(item => item.Value.stTag.iId == IFD_TAG[12].iId).Select(item => item.Index).ToList();
 
             stIFDData cInfo;
             if (arrTemp.Count == 0)
             {
                 cInfo = new stIFDData();
                 cInfo.stTag = new stIFDTag();
-                cInfo.stTag.iId = IFD_TAG[19].iId;
-                cInfo.stTag.sTag = IFD_TAG[19].sTag;
+                cInfo.stTag.iId = IFD_TAG[12].iId;
+                cInfo.stTag.sTag = IFD_TAG[12].sTag;
                 cInfo.iDataType = 2;
                 cInfo.iDataNum = sModel.Length;
-                // The text is written at offset 0x3E. This is the same offset SetIFDInfo uses for
-                // IFD_TAG[12], so both strings land at the same place.
+                // The text is written at offset 0x3E, the same offset SetIFDInfo uses for
+                // IFD_TAG[12].
                 cInfo.iData = 0x003e;
                 cInfo.sData = sModel;
-                m_arrIFDInfo.Add(cInfo);
+                int iInsert = m_arrIFDInfo.FindIndex(item => item.stTag.iId > IFD_TAG[12].iId);
+                if (iInsert < 0)
+                    m_arrIFDInfo.Add(cInfo);
+                else
+                    m_arrIFDInfo.Insert(iInsert, cInfo);
             }
             else
             {
