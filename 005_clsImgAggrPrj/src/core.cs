@@ -677,6 +677,7 @@ namespace clsImgAggrPrj
             Col0 = clsSource.Col0;
             Col1 = clsSource.Col1;
             NormCol = clsSource.NormCol;
+            PixelPitch = clsSource.PixelPitch;
             UsePsv = clsSource.UsePsv;
             Psv = clsSource.Psv;
             Phi = clsSource.Phi;
@@ -767,8 +768,7 @@ namespace clsImgAggrPrj
             clsDupl.Col1 = this.Col1;
             clsDupl.NormCol = this.NormCol;
             clsDupl.UsePsv= this.UsePsv;
-            // This copy constructor does not set PixelPitch; Clone copies it, so the copy
-            // constructor leaves it at its default of 1.0.
+            // Clone copies PixelPitch, as the copy constructor does.
             clsDupl.PixelPitch = this.PixelPitch;
             clsDupl.Psv = this.Psv;
             clsDupl.Phi = this.Phi;
