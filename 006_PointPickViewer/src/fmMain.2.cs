@@ -149,6 +149,12 @@ namespace PointPickViewer
                 }
                 else
                 {
+                    if (dMax == dMin)
+                    {
+                        dIntervalQI = 1 / dDecimalPlases;
+                        dMax = clsCommonUtil.correctErrorValue(dMin + dIntervalQI);
+                        chtPointPick.ChartAreas[0].AxisY.Interval = dIntervalQI;
+                    }
                     chtPointPick.ChartAreas[0].AxisY.Minimum = dMin;
                     chtPointPick.ChartAreas[0].AxisY.Maximum = dMax;
                 }
@@ -678,7 +684,7 @@ namespace PointPickViewer
 
             // The output type is taken from the first file only while it is still Nothing. After
             // that it keeps its value across later loads.
-            if (m_emOutputType.Equals(emOutputType.Nothing))
+            if (m_emOutputType.Equals(emOutputType.Nothing) && _cThread.PlotDatas.Length > 0)
             {
                 m_emOutputType = _cThread.PlotDatas[0].OutputType;
             }

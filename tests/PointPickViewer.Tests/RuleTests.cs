@@ -33,6 +33,42 @@ public class RuleTests
     }
 
     [Fact]
+    public void Load_OnlyUnreadFileFirst_ListStaysUsable()
+    {
+        string sDir = Ui.TempDir();
+        string[] arrFile = Ui.WriteDat(sDir);
+        string sText = Path.Combine(sDir, "c_0006.txt");
+        File.Copy(arrFile[0], sText);
+        Ui.Run(new string[0], frm =>
+        {
+            clsThreadFunc cThread = Ui.Get<clsThreadFunc>(frm, "_cThread");
+            var dea = new DragEventArgs(new DataObject(DataFormats.FileDrop, new[] { sText }), 0, 0, 0, DragDropEffects.All, DragDropEffects.All);
+            Ui.Call(frm, "dgvFileList_DragDrop", null, dea);
+            Ui.Wait(() => !cThread.OnPrc_PreparePlot);
+            Assert.Equal(0, cThread.PlotCount);
+            Assert.True(Ui.Get<DataGridView>(frm, "dgvFileList").Enabled);
+            Ui.Drop(frm, arrFile);
+            Assert.Equal(3, cThread.PlotCount);
+        });
+    }
+
+    [Fact]
+    public void Point_OneFlatFrame_AxisYHasHeight()
+    {
+        string sDir = Ui.TempDir();
+        string sFile = Path.Combine(sDir, "f_0001.dat");
+        File.WriteAllText(sFile, "# Output type: Q [nm-1]\n0.1\t5\t0.01\n0.2\t4\t0.01\n");
+        Ui.Run(new string[0], frm =>
+        {
+            Ui.Drop(frm, new[] { sFile });
+            Ui.SetPoint(frm, 0.1m);
+            var cht = Ui.Get<System.Windows.Forms.DataVisualization.Charting.Chart>(frm, "chtPointPick");
+            Assert.Equal(new[] { 5.0 }, Ui.SeriesY(frm, "PointPick"));
+            Assert.True(cht.ChartAreas[0].AxisY.Maximum > cht.ChartAreas[0].AxisY.Minimum);
+        });
+    }
+
+    [Fact]
     public void Point_PicksNearestRow_ZeroRefused()
     {
         string[] arrFile = Ui.WriteDat(Ui.TempDir());
