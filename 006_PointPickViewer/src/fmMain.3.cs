@@ -642,6 +642,11 @@ namespace PointPickViewer
             }
 
             // 間引きする
+            if (lstValueNoThin.Count == 0)
+            {
+                retPointNum = 0;
+                return series;
+            }
             double[] arrAnyNum = GetValueThinOut(lstValueNoThin.ToArray(), 5);
             // There are always at least 2 averaged values, so GetLabelValueEquality never divides
             // by zero. dMinY/dMaxY hold the X extent of the valid points, which is spread evenly
