@@ -291,8 +291,7 @@ namespace PointPickViewer
                 }
                 // m_pLocation comes from the Location= argument and stays at its default point
                 // when that argument is absent.
-                Point clientPoint = PointToClient(m_pLocation);
-                this.Location = clientPoint;
+                this.Location = m_pLocation;
             }
             else
             {
