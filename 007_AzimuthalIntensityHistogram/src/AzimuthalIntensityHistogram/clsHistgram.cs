@@ -628,13 +628,14 @@ namespace AzimuthalIntensityHistogram
                 {
                     bMinus = true;
                     bFloor = !bFloor;
+                    dValue = -dValue;
                 }
 
                 double dTmp = Math.Log10(dValue);
                 double dPower = 0;
                 if (bMinus)
                 {
-                    dPower = Math.Ceiling(dTmp);
+                    dPower = Math.Floor(dTmp);
                 }
                 else
                 {
