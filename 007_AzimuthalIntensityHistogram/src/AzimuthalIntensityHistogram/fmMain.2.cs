@@ -767,11 +767,12 @@ namespace AzimuthalIntensityHistogram
 
 		private void SaveCircleData(int[] arrIndex, string sOutputPath, string sFileName)
         {
+			Bitmap bmp = null;
 			try
 			{
 				if (_cCoordinate != null)
 				{
-					Bitmap bmp = _cPictImage.DrawArrangement(0, true);
+					bmp = _cPictImage.DrawArrangement(0, true);
 					// All marked rings are drawn onto one bitmap, so the saved PNG shows them
 					// together in opaque gold.
 					for (int i = 0; i < arrIndex.Length; i++)
@@ -788,8 +789,13 @@ namespace AzimuthalIntensityHistogram
 					bmp = null;
 				}
 			}
-			catch (Exception)
+			catch (Exception e)
 			{
+				if (bmp != null)
+				{
+					bmp.Dispose();
+				}
+				clsCommonUtil.showMsg("SaveCircleData: " + e.Message);
 			}
 		}
 
