@@ -155,7 +155,8 @@ namespace AzimuthalIntensityHistogram
 			{
 				text2 += "OK.";
 				text2 = "Check ServerExe: ";
-				if (clsRemoteTraceFunc.CheckServerExe())
+				flag = clsRemoteTraceFunc.CheckServerExe();
+				if (flag)
 				{
 					text2 += "OK.";
 					text2 = "Start ClientChennel: ";
