@@ -99,8 +99,24 @@ namespace NorleTor
 
         private void form_Shown(object sender, EventArgs e)
         {
+            FormClosing += form_FormClosing;
             //スレッドの起動
             backgroundWorker1.RunWorkerAsync(this.workerArgument);
+        }
+
+        /// <summary>
+        /// While the work runs, a user close acts like the Cancel button.
+        /// </summary>
+        private void form_FormClosing(object sender, FormClosingEventArgs e)
+        {
+            if (e.CloseReason == CloseReason.UserClosing && backgroundWorker1.IsBusy)
+            {
+                e.Cancel = true;
+                if (btnCancel.Enabled)
+                {
+                    btnCancel_Click(this, EventArgs.Empty);
+                }
+            }
         }
         #endregion Constructor/Form Event
 

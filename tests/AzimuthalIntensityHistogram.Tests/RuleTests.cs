@@ -56,6 +56,25 @@ namespace AzimuthalIntensityHistogram.Tests
             Assert.Equal(Ring(cTilt, new Point(32, 42)), Ring(cTilt, new Point(32, 22)));
         }
 
+        [Fact]
+        public void Closing_the_progress_window_cancels_the_work_and_waits_for_its_end()
+        {
+            bool bEnded = false;
+            NorleTor.fmProgress fmProg = new NorleTor.fmProgress("Processing by input condition", (s, e) =>
+            {
+                System.ComponentModel.BackgroundWorker bw = (System.ComponentModel.BackgroundWorker)s;
+                for (int i = 0; i < 1000 && !bw.CancellationPending; i++) System.Threading.Thread.Sleep(10);
+                e.Cancel = bw.CancellationPending;
+                System.Threading.Thread.Sleep(200);
+                bEnded = true;
+            });
+            fmProg.Shown += (s, e) => fmProg.BeginInvoke((System.Action)fmProg.Close);   // the user closes the window
+
+            Assert.Equal(DialogResult.Cancel, fmProg.ShowDialog());
+            Assert.True(bEnded);
+            fmProg.Dispose();
+        }
+
         static int Ring(clsImageCoordinate cCoord, Point p)
         {
             return Enumerable.Range(0, cCoord.Length).Single(i => cCoord.GetCoordinate(i).Contains(p));

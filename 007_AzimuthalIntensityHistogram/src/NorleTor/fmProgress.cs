@@ -96,7 +96,23 @@ namespace NorleTor
         /// </summary>
         private void form_Shown(System.Object sender, System.EventArgs e)
         {
+            this.FormClosing += new FormClosingEventHandler(form_FormClosing);
             backWorker.RunWorkerAsync(workerArgument);
+        }
+
+        /// <summary>
+        /// While the work runs, a user close acts like the Cancel button.
+        /// </summary>
+        private void form_FormClosing(System.Object sender, FormClosingEventArgs e)
+        {
+            if (e.CloseReason == CloseReason.UserClosing && backWorker.IsBusy)
+            {
+                e.Cancel = true;
+                if (btnCancel.Enabled)
+                {
+                    btnCancel_Click(this, EventArgs.Empty);
+                }
+            }
         }
 
         /// <summary>
