@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using clsImgAggrPrj;
 using Xunit;
 
@@ -92,6 +93,54 @@ namespace clsImgAggrPrj.Tests
             clsPilatusTif cRead = new clsPilatusTif();
             Assert.True(cRead.SetImageFile(sFile), cRead.ErrMsg);
             Assert.Equal(arr, cRead.arrData);
+        }
+
+        [Fact]
+        public void Cbf_without_end_marker_reads_to_the_file_end()
+        {
+            double[][] arr = Pixels(5, 4);
+            byte[] arrFile = new clsPilatusCbf(5, 4, 0, arr).SetImageDataBinary();
+            int iEnd = System.Text.Encoding.ASCII.GetString(arrFile).LastIndexOf("--CIF-BINARY-FORMAT-SECTION----");
+            string sFile = Path.Combine(_sDir, "cut.cbf");
+            File.WriteAllBytes(sFile, arrFile.Take(iEnd).ToArray());
+
+            clsPilatusCbf cRead = new clsPilatusCbf();
+            Assert.True(cRead.SetImageFile(sFile), cRead.ErrMsg);
+            Assert.Equal(arr, cRead.arrData);
+        }
+
+        [Fact]
+        public void Cbf_header_written_back_keeps_the_Pilatus_fields()
+        {
+            string[] arrLine = { "###CBF: VERSION 1.5, CBFlib v0.7.8 - PILATUS detectors",
+                "# Pixel_size 172e-6 m x 172e-6 m", "# Exposure_time 0.0950000 s",
+                "# Exposure_period 0.1000000 s", "# N_excluded_pixels = 1163" };
+            clsPilatusCbfHeader cHead = new clsPilatusCbfHeader();
+            foreach (string s in arrLine) cHead.GetHeaderItem(s);
+
+            clsPilatusCbfHeader cRead = new clsPilatusCbfHeader();
+            foreach (string s in cHead.SetHeaderItem().Split('\n')) cRead.GetHeaderItem(s.Trim());
+            Assert.Equal("VERSION 1.5, CBFlib v0.7.8 - PILATUS detectors", cRead.Version);
+            Assert.Equal("172e-6 m x 172e-6 m", cRead.PxSize);
+            Assert.Equal("0.0950000 s", cRead.ExposureTime);
+            Assert.Equal("0.1000000 s", cRead.ExposurePeriod);
+            Assert.Equal(1163, cRead.N_excudedPixels);
+            Assert.Equal("", cRead.OtherInfo);
+        }
+
+        [Fact]
+        public void Tif_output_model_goes_to_the_Model_tag_in_tag_order()
+        {
+            clsPilatusTif cTif = new clsPilatusTif(NewTif(Pixels(5, 4)));
+            cTif.SetOutputModel("AzimuthalIntensityHistogram");
+            string sFile = Path.Combine(_sDir, "model.tif");
+            File.WriteAllBytes(sFile, cTif.SetImgByteData());
+
+            clsPilatusTif cRead = new clsPilatusTif();
+            Assert.True(cRead.SetImageFile(sFile), cRead.ErrMsg);
+            int[] arrId = cRead.IFDInfoDatas.Select(d => d.stTag.iId).ToArray();
+            Assert.Equal(arrId.OrderBy(i => i), arrId);
+            Assert.Equal("AzimuthalIntensityHistogram", cRead.IFDInfoDatas.Single(d => d.stTag.iId == 0x0110).sData);
         }
     }
 }
