@@ -264,13 +264,8 @@ namespace NorleTor
                     //前の情報の保持
                     string sDefVal = sBeforeEnvironmentalVariables.ToString();
                     _sBeforeEnvironmentalVariables = sDefVal;
-                    // The DLL name is put in front of any existing value, unless the existing
-                    // value is exactly the same name. This avoids a doubled entry when the tool is
-                    // started from a process that already set it.
-                    if (!sDefVal.Equals(sValue))
-                    {
-                        sValue = sValue + ";" + _sBeforeEnvironmentalVariables;
-                    }
+                    // PYTHONNET_PYDLL names one library, so the DLL name replaces the existing
+                    // value, which is only kept to be restored on exit.
                 }
                 Environment.SetEnvironmentVariable(STR_ENV_VAR_PYTHONNET_PYDLL, sValue);
 

@@ -315,9 +315,8 @@ namespace PointPickViewer
                 string pythonDllEnv = System.Environment.GetEnvironmentVariable(STR_ENV_VAR_PYTHONNET_PYDLL);
                 string setPythonDLL = STR_PYTHON_DLL;
                 _sBeforeEnvironmentalVariables = "";
-                // The default DLL name goes first and any value already set is kept behind it. For
-                // example, an existing "other.dll" becomes "python39.dll;other.dll", while an
-                // existing "python39.dll" stays as it is.
+                // PYTHONNET_PYDLL names one library, so the default DLL name replaces any value
+                // already set, which is only kept to be restored on exit.
                 if ((pythonDllEnv != null) && (pythonDllEnv.ToString().Length > 0))
                 {
                     // すでにセットされている場合
@@ -325,11 +324,6 @@ namespace PointPickViewer
                     // The value found at startup is kept, so the setting from before this change
                     // stays known.
                     _sBeforeEnvironmentalVariables = befDllName;
-                    if (!(befDllName.Equals(setPythonDLL)))
-                    {
-                        // 異なる場合のみ連結。同一の場合は先頭だけでよい
-                        setPythonDLL = setPythonDLL + ";" + _sBeforeEnvironmentalVariables;
-                    }
                 }
                 // Without a target argument, this changes only this process's environment.
                 System.Environment.SetEnvironmentVariable(STR_ENV_VAR_PYTHONNET_PYDLL, setPythonDLL);

@@ -171,6 +171,18 @@ with h5py.File(d + '/pair_master.h5', 'a') as f:
         #endregion
 
         [Fact]
+        public void T0_Start_with_PYTHONNET_PYDLL_already_set_to_the_library_path()
+        {
+            // Runs first: Python is started once per process, from the value set here.
+            string sDll = Directory.GetDirectories("/usr/lib", "*-linux-gnu").Select(s => Path.Combine(s, "libpython3.11.so.1.0")).First(File.Exists);
+            Environment.SetEnvironmentVariable("PYTHONNET_PYDLL", sDll);
+            Start();
+            Load(_sMaster);
+
+            Assert.Equal("data_000001", Ctl<DataGridView>("dgvDatalist").Rows[0].Cells[1].Value);
+        }
+
+        [Fact]
         public void T1_Load_from_the_Hdf_argument_shows_datalists_and_detector()
         {
             Start("Hdf=" + _sMaster);
