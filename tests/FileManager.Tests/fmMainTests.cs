@@ -120,6 +120,15 @@ namespace FileManager.Tests
         }
 
         [Fact]
+        public void Job1_LongDigitRunsSortAsNumbers()
+        {
+            Start();
+            // date-time stamps, past an int
+            Load(In("b20240101120000.txt", "b9.txt", "b20231231235959.txt"));
+            Assert.Equal(new[] { "b9.txt", "b20231231235959.txt", "b20240101120000.txt" }, Rows("dgvAllFile"));
+        }
+
+        [Fact]
         public void Job2_DropAndBrowseFillThePathBoxes()
         {
             Start();
@@ -213,6 +222,38 @@ namespace FileManager.Tests
             _Fm.Close();
             Assert.Equal("Close FileRenamer?", _Msgs.Last());
             Assert.True(_Fm.IsDisposed);
+        }
+
+        [Fact]
+        public void Job6_CloseDuringARunWaitsForTheRunThenCloses()
+        {
+            Start();
+            string sIn = In("b.txt");
+            string sFifo = Path.Combine(sIn, "a.txt");
+            System.Diagnostics.Process.Start("mkfifo", sFifo).WaitForExit();
+            Load(sIn);
+            AddAll();
+            SetOutput("n", 1, 1, true);
+            Click("btnStart_Click");    // the run waits on a.txt, a FIFO, until it is written
+            try
+            {
+                _Fm.Close();            // "Processing is in progress, would you like to exit?" Yes
+                Assert.Equal("Processing is in progress, would you like to exit?", _Msgs.Last());
+                Assert.False(_Fm.IsDisposed);
+            }
+            finally
+            {
+                System.Threading.Tasks.Task.Run(() => File.WriteAllText(sFifo, "a"));
+            }
+            DateTime tEnd = DateTime.Now.AddSeconds(20);
+            while (!_Fm.IsDisposed && DateTime.Now < tEnd)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(10);
+            }
+            Assert.True(_Fm.IsDisposed);
+            Assert.Equal("Process complate.", _Msgs.Last());
+            Assert.Equal(new[] { "a.txt", "b.txt", "n1.txt", "n2.txt" }, Names(sIn));
         }
 
         [Fact]
