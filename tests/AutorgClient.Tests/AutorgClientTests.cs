@@ -18,9 +18,9 @@ namespace AutorgClient.Tests
     public class AutorgClientTests : IDisposable
     {
         private static readonly string ROOT = FindRoot();
-        private static readonly string CLIENT = Path.Combine(ROOT, "001_part", "bin", "Debug", "AutorgClient.exe");
-        private static readonly string SERVER = Path.Combine(ROOT, "001_part", "bin", "executables", "autorg_kek.exe");
-        private static readonly string SERIAL = Path.Combine(ROOT, "008_serialanalyzerclientexample", "bin", "Debug", "serial_analyzer_client_example.exe");
+        private static readonly string CLIENT = Path.Combine(ROOT, "AutorgClient", "bin", "Debug", "AutorgClient.exe");
+        private static readonly string SERVER = Path.Combine(ROOT, "AutorgClient", "bin", "executables", "autorg_kek.exe");
+        private static readonly string SERIAL = Path.Combine(ROOT, "serial_analyzer_client_example", "bin", "Debug", "serial_analyzer_client_example.exe");
 
         private readonly string _sTemp = Path.Combine(Path.GetTempPath(), "autorg_test_" + Guid.NewGuid().ToString("N"));
         private Process _prcServer;
@@ -114,7 +114,7 @@ namespace AutorgClient.Tests
         private static string FindRoot()
         {
             string sDir = Path.GetDirectoryName(typeof(AutorgClientTests).Assembly.Location);
-            while (!Directory.Exists(Path.Combine(sDir, "001_part")))
+            while (!Directory.Exists(Path.Combine(sDir, "AutorgClient")))
             {
                 sDir = Path.GetDirectoryName(sDir);
             }

@@ -14,7 +14,7 @@ namespace FileManager.Tests
     public class fmMainTests : IDisposable
     {
         const BindingFlags BF = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
-        readonly string _Dir = Path.Combine(Path.GetTempPath(), "fm003_" + Guid.NewGuid().ToString("N"));
+        readonly string _Dir = Path.Combine(Path.GetTempPath(), "FileManager_" + Guid.NewGuid().ToString("N"));
         readonly List<string> _Msgs = new List<string>();
         readonly Timer _Answer = new Timer { Interval = 100 };
         DialogResult _Reply = DialogResult.Yes;
