@@ -13,7 +13,7 @@ using static AnalysisTool.Tests.Ui;
 namespace AnalysisTool.Tests
 {
     /// <summary>
-    /// AnalysisTool (002) jobs 1-8 from fmMain as Program.Main creates it, on .dat files written to a temp folder:
+    /// AnalysisTool's jobs from fmMain as Program.Main creates it, on .dat files written to a temp folder:
     /// q = 0.005..0.3 step 0.005, I = I0·exp(−q²·30²/3), sigma 1 %, header "Q [A-1]".
     /// </summary>
     public class AnalysisToolTests : IDisposable
@@ -41,7 +41,7 @@ namespace AnalysisTool.Tests
 
         #region jobs
         [Fact]
-        public void Job1_FileListTakesNewDatFilesOnlyAndClearAsks()
+        public void FileListTakesNewDatFilesOnlyAndClearAsks()
         {
             string sA = WriteDat("a.dat", 1000), sB = WriteDat("b.dat", 2000), sTxt = WriteDat("c.txt", 1000);
             uclAnaControl ucl = (uclAnaControl)Get(_frmMain, "uclCtrlAna");
@@ -58,7 +58,7 @@ namespace AnalysisTool.Tests
         }
 
         [Fact]
-        public void Job2_PlotWindowsLoadAndDrawEveryFile()
+        public void PlotWindowsLoadAndDrawEveryFile()
         {
             fmAnaPlt frmLog = OpenPlot("btnLnY_Click", WriteDat("a.dat", 1000), WriteDat("b.dat", 2000));
             List<clsAnalysisInfo> arrAna = (List<clsAnalysisInfo>)Get(frmLog, "m_arrAnalysisList");
@@ -80,7 +80,7 @@ namespace AnalysisTool.Tests
         }
 
         [Fact]
-        public void Job3_ConfigSettingSavesAnaSystemBesideTheExe()
+        public void ConfigSettingSavesAnaSystemBesideTheExe()
         {
             string sFile = Path.Combine(Application.StartupPath, "ana_system.xml");
             bool bExisted = File.Exists(sFile);
@@ -99,7 +99,7 @@ namespace AnalysisTool.Tests
         }
 
         [Fact]
-        public void Job4_NormalizationScaleConcentrationReset()
+        public void NormalizationScaleConcentrationReset()
         {
             fmAnaPlt frm = OpenPlot("btnLnY_Click", WriteDat("a.dat", 1000), WriteDat("b.dat", 2000));
             List<clsAnalysisInfo> arrAna = (List<clsAnalysisInfo>)Get(frm, "m_arrAnalysisList");
@@ -118,7 +118,7 @@ namespace AnalysisTool.Tests
         }
 
         [Fact]
-        public void Job5_GraphSettingsPointPlotAndRange()
+        public void GraphSettingsPointPlotAndRange()
         {
             fmAnaPlt frm = OpenPlot("btnKratky_Click", WriteDat("a.dat", 1000));
 
@@ -131,7 +131,7 @@ namespace AnalysisTool.Tests
         }
 
         [Fact]
-        public void Job6_OutputDataFilePerFileAndCollected()
+        public void OutputDataFilePerFileAndCollected()
         {
             fmAnaPlt frm = OpenPlot("btnKratky_Click", WriteDat("a.dat", 1000), WriteDat("b.dat", 2000));
             string sOut = Path.Combine(_sTemp, "out");
@@ -151,7 +151,7 @@ namespace AnalysisTool.Tests
         }
 
         [Fact]
-        public void Job7_CaptureImageAtTheAskedSize()
+        public void CaptureImageAtTheAskedSize()
         {
             fmAnaPlt frm = OpenPlot("btnLnY_Click", WriteDat("a.dat", 1000));
             string sPng = Path.Combine(_sTemp, "cap.png");
@@ -166,7 +166,7 @@ namespace AnalysisTool.Tests
         }
 
         [Fact]
-        public void Job8_AboutShowsNameAndVersion()
+        public void AboutShowsNameAndVersion()
         {
             // with ATSAS linked (as the shipped ana_system.xml does) the notices carry italic words
             object stLink = Get(_frmMain, "_stLinkageExtExe");

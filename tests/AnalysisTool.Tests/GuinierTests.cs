@@ -49,7 +49,7 @@ namespace AnalysisTool.Tests
 
         #region jobs
         [Fact]
-        public void Job1_ManualFitKeepsResultAndLine()
+        public void ManualFitKeepsResultAndLine()
         {
             fmAnaPlt frm = OpenPlot(emAnaPltMode.Guinier, WriteDat("a.dat", 1000));
             Set(frm, "m_iFileListSelectIndex", 0);
@@ -67,7 +67,7 @@ namespace AnalysisTool.Tests
         }
 
         [Fact]
-        public void Job2_AutorgAllFilesListsFailures()
+        public void AutorgAllFilesListsFailures()
         {
             string sBad = WriteDat("rise.dat", 1000, +1);
             fmAnaPlt frm = OpenPlot(emAnaPltMode.Guinier, WriteDat("a.dat", 1000), sBad);
@@ -84,7 +84,7 @@ namespace AnalysisTool.Tests
         }
 
         [Fact]
-        public void Job3_AutorgKekOneFileThroughTheServer()
+        public void AutorgKekOneFileThroughTheServer()
         {
             StartServer();
             fmAnaPlt frm = OpenPlot(emAnaPltMode.Guinier, WriteDat("a.dat", 1000));
@@ -103,7 +103,7 @@ namespace AnalysisTool.Tests
         }
 
         [Fact]
-        public void Job4_NKratkyFitsAllFilesWithKekAndPeaksAtStandardLines()
+        public void NKratkyFitsAllFilesWithKekAndPeaksAtStandardLines()
         {
             StartServer();
             fmAnaPlt frm = null;
@@ -120,7 +120,7 @@ namespace AnalysisTool.Tests
         }
 
         [Fact]
-        public void Job5_OutputResultDataWritesTheGuinierTable()
+        public void OutputResultDataWritesTheGuinierTable()
         {
             fmAnaPlt frm = OpenPlot(emAnaPltMode.Guinier, WriteDat("a.dat", 1000));
             Set(frm, "m_iFileListSelectIndex", 0);
@@ -145,7 +145,7 @@ namespace AnalysisTool.Tests
         }
 
         [Fact]
-        public void Job6_CloseStopsTheServerAndWaitsForIt()
+        public void CloseStopsTheServerAndWaitsForIt()
         {
             StartServer();
             Assert.Single(Process.GetProcessesByName("autorg_talvitec"));
@@ -156,7 +156,7 @@ namespace AnalysisTool.Tests
         }
 
         [Fact]
-        public void Job7_AutorgOneFileShowsItsQRgLimit()
+        public void AutorgOneFileShowsItsQRgLimit()
         {
             fmAnaPlt frm = OpenPlot(emAnaPltMode.Guinier, WriteDat("a.dat", 1000));
             AnaConf().ANA_SYSTEM_INFO.AutorgExe = AUTORG_EXE;

@@ -27,7 +27,7 @@ namespace AzimuthalIntensityHistogram.Tests
         }
 
         [Fact]
-        public void Job1_start_flags_the_two_hot_pixels_in_gold()
+        public void start_flags_the_two_hot_pixels_in_gold()
         {
             NewForm();
             string sTif = WriteTif("a.tif");
@@ -44,7 +44,7 @@ namespace AzimuthalIntensityHistogram.Tests
         }
 
         [Fact]
-        public void Job2_ring_browse_shows_the_ring_its_statistics_and_the_outlier_in_red()
+        public void ring_browse_shows_the_ring_its_statistics_and_the_outlier_in_red()
         {
             NewForm();
             Enter(WriteTif("a.tif"));
@@ -76,7 +76,7 @@ namespace AzimuthalIntensityHistogram.Tests
         }
 
         [Fact]
-        public void Job3_set_reflags_with_a_new_significance_without_reloading()
+        public void set_reflags_with_a_new_significance_without_reloading()
         {
             NewForm();
             Enter(WriteTif("a.tif"));
@@ -92,7 +92,7 @@ namespace AzimuthalIntensityHistogram.Tests
         }
 
         [Fact]
-        public void Job4_output_mask_writes_the_file_and_the_update_excludes_its_pixels()
+        public void output_mask_writes_the_file_and_the_update_excludes_its_pixels()
         {
             NewForm();
             string sTif = WriteTif("a.tif");
@@ -114,7 +114,7 @@ namespace AzimuthalIntensityHistogram.Tests
         }
 
         [Fact]
-        public void Job5_apply_sends_the_mask_and_significance_to_the_parent()
+        public void apply_sends_the_mask_and_significance_to_the_parent()
         {
             string sProcess = "aih" + Guid.NewGuid().ToString("N");
             ProcessStartInfo psi = new ProcessStartInfo("mono", "ParentStandIn.exe listen " + sProcess + " M")
@@ -152,7 +152,7 @@ namespace AzimuthalIntensityHistogram.Tests
         }
 
         [Fact]
-        public void Job6_calibration_file_fills_the_geometry()
+        public void calibration_file_fills_the_geometry()
         {
             NewForm();
             string sCal = Path.Combine(_sDir, "a.cal");
@@ -169,7 +169,7 @@ namespace AzimuthalIntensityHistogram.Tests
         }
 
         [Fact]
-        public void Job7_images_are_dropped_and_cleared_and_MaskFile_masks_the_pixels()
+        public void images_are_dropped_and_cleared_and_MaskFile_masks_the_pixels()
         {
             string sMask = WriteMask(HOT1, HOT2);
             NewForm("MaskFile=\"" + sMask + "\"");
@@ -198,7 +198,7 @@ namespace AzimuthalIntensityHistogram.Tests
         }
 
         [Fact]
-        public void Job8_setting_saves_the_significance_and_it_is_used()
+        public void setting_saves_the_significance_and_it_is_used()
         {
             NewForm();
             Set("_sCurrentPath", _sDir + Path.DirectorySeparatorChar);
@@ -218,7 +218,7 @@ namespace AzimuthalIntensityHistogram.Tests
         }
 
         [Fact]
-        public void Job9_view_zooms_pans_shows_the_pixel_value_about_and_close()
+        public void view_zooms_pans_shows_the_pixel_value_about_and_close()
         {
             NewForm();
             Enter(WriteTif("a.tif"));
@@ -260,7 +260,7 @@ namespace AzimuthalIntensityHistogram.Tests
         }
 
         [Fact]
-        public void Job10_working_mode_writes_the_summed_tif_and_the_dat_table()
+        public void working_mode_writes_the_summed_tif_and_the_dat_table()
         {
             NewForm("Debug=1");
             string sWork = Path.Combine(_sDir, "AihTmp") + Path.DirectorySeparatorChar;

@@ -104,7 +104,7 @@ namespace FileManager.Tests
         static string[] Names(string sDir) { return Directory.GetFiles(sDir).Select(Path.GetFileName).OrderBy(s => s, StringComparer.Ordinal).ToArray(); }
 
         [Fact]
-        public void Job1_LoadListsFilesAndOneBoxPerExtension_EmptyFolderGivesMessage()
+        public void LoadListsFilesAndOneBoxPerExtension_EmptyFolderGivesMessage()
         {
             Start();
             string sIn = In("b10.txt", "b2.txt", "a.jpg");
@@ -120,7 +120,7 @@ namespace FileManager.Tests
         }
 
         [Fact]
-        public void Job1_LongDigitRunsSortAsNumbers()
+        public void LongDigitRunsSortAsNumbers()
         {
             Start();
             // date-time stamps, past an int
@@ -129,7 +129,7 @@ namespace FileManager.Tests
         }
 
         [Fact]
-        public void Job2_DropAndBrowseFillThePathBoxes()
+        public void DropAndBrowseFillThePathBoxes()
         {
             Start();
             string sIn = In("a.txt");
@@ -146,7 +146,7 @@ namespace FileManager.Tests
         }
 
         [Fact]
-        public void Job3_FilterByExtensionAndPrefix_ReloadKeepsChecks()
+        public void FilterByExtensionAndPrefix_ReloadKeepsChecks()
         {
             Start();
             string sIn = In("a.jpg", "b2.txt", "b10.txt", "c.txt");
@@ -164,7 +164,7 @@ namespace FileManager.Tests
         }
 
         [Fact]
-        public void Job4_AddExcludeAndReorderTargets()
+        public void AddExcludeAndReorderTargets()
         {
             Start();
             Load(In("a.txt", "b.txt", "c.txt"));
@@ -183,7 +183,7 @@ namespace FileManager.Tests
         }
 
         [Fact]
-        public void Job5_CopyToNumberedNamesInListOrder()
+        public void CopyToNumberedNamesInListOrder()
         {
             Start();
             string sIn = In("a.txt", "b.txt", "c.jpg");
@@ -197,7 +197,7 @@ namespace FileManager.Tests
         }
 
         [Fact]
-        public void Job5_RenameMovesIntoOutputFolder()
+        public void RenameMovesIntoOutputFolder()
         {
             Start();
             string sIn = In("a.txt", "b.txt");
@@ -212,7 +212,7 @@ namespace FileManager.Tests
         }
 
         [Fact]
-        public void Job6_AboutCloseAndDebugMode()
+        public void AboutCloseAndDebugMode()
         {
             Start("Debug1");
             Assert.Equal("FileRenamer 1.0.0 -Debug", _Fm.Text);
@@ -225,7 +225,7 @@ namespace FileManager.Tests
         }
 
         [Fact]
-        public void Job6_CloseDuringARunWaitsForTheRunThenCloses()
+        public void CloseDuringARunWaitsForTheRunThenCloses()
         {
             Start();
             string sIn = In("b.txt");

@@ -10,7 +10,7 @@ using PointPickViewer;
 using Python.Runtime;
 using Xunit;
 
-/// <summary>Jobs 1-5, 7 of PointPickViewer through fmMain, on f_0001..0003.dat.</summary>
+/// <summary>PointPickViewer's load, point, frame, series, output and close through fmMain, on f_0001..0003.dat.</summary>
 public class JobTests
 {
     static IEnumerable<Control> All(Control c)
@@ -31,7 +31,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J1_DropFiles_ListNumbered()
+    public void DropFiles_ListNumbered()
     {
         string[] arrFile = Ui.WriteDat(Ui.TempDir());
         Ui.Run(new string[0], frm =>
@@ -45,7 +45,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J2_SetPoint_PlotsNearestIAndT()
+    public void SetPoint_PlotsNearestIAndT()
     {
         string[] arrFile = Ui.WriteDat(Ui.TempDir());
         Ui.Run(new string[0], frm =>
@@ -66,7 +66,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J3_RowEnter_ShowsFrameAndMarksPoint()
+    public void RowEnter_ShowsFrameAndMarksPoint()
     {
         string[] arrFile = Ui.WriteDat(Ui.TempDir());
         Ui.Run(new string[0], frm =>
@@ -90,7 +90,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J4_SeriesSwitches()
+    public void SeriesSwitches()
     {
         string[] arrFile = Ui.WriteDat(Ui.TempDir());
         Ui.Run(new string[0], frm =>
@@ -108,7 +108,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J5_Output_TextMatrixImage()
+    public void Output_TextMatrixImage()
     {
         string sDir = Ui.TempDir();
         string[] arrFile = Ui.WriteDat(sDir);
@@ -163,7 +163,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J7_CloseAfterTwo3dPlots_Exits()
+    public void CloseAfterTwo3dPlots_Exits()
     {
         string[] arrFile = Ui.WriteDat(Ui.TempDir());
         Ui.UsePlotScript();
@@ -198,7 +198,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J7_ClearLogAboutClose()
+    public void ClearLogAboutClose()
     {
         string[] arrFile = Ui.WriteDat(Ui.TempDir());
         Ui.Run(new string[0], frm =>

@@ -6,11 +6,11 @@ using PointPickViewer;
 using Python.Runtime;
 using Xunit;
 
-/// <summary>Job 6: the 3D plot through Python (matplotlib's Agg backend, so show() returns at once).</summary>
+/// <summary>The 3D plot through Python (matplotlib's Agg backend, so show() returns at once).</summary>
 public class PlotTests
 {
     [Fact]
-    public void J6_Plot3d_SendsFramesToPython()
+    public void Plot3d_SendsFramesToPython()
     {
         string[] arrFile = Ui.WriteDat(Ui.TempDir());
         Ui.UsePlotScript();

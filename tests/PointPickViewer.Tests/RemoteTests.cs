@@ -9,7 +9,7 @@ using PointPickViewer;
 using RemoteTrance;
 using Xunit;
 
-/// <summary>Jobs 8-11: external tools menu, remote server, folder monitoring, debug panel.</summary>
+/// <summary>External tools menu, remote server, folder monitoring, debug panel.</summary>
 public class RemoteTests
 {
     /// <summary>Sends one command from a RemoteTrance client (another thread) while the UI thread pumps.</summary>
@@ -23,7 +23,7 @@ public class RemoteTests
     }
 
     [Fact]
-    public void J8_ToolsMenu_StartsThenBringsForward()
+    public void ToolsMenu_StartsThenBringsForward()
     {
         // Init reads system.xml beside the exe, which under the runner is the runner's folder: put it there for this test.
         string sSys = Path.Combine(Application.StartupPath, "system.xml");
@@ -58,7 +58,7 @@ public class RemoteTests
     }
 
     [Fact]
-    public void J9_RemoteServer_UpdateStopOutputClearEnd()
+    public void RemoteServer_UpdateStopOutputClearEnd()
     {
         string[] arrFile = Ui.WriteDat(Ui.TempDir());
         string sProcess = "PPV9_" + Process.GetCurrentProcess().Id;
@@ -84,7 +84,7 @@ public class RemoteTests
     }
 
     [Fact]
-    public void J10_MonitorFolder_PicksUpNewFilesOnce()
+    public void MonitorFolder_PicksUpNewFilesOnce()
     {
         string sMon = Ui.TempDir();
         string[] arrFile = Ui.WriteDat(Ui.TempDir());
@@ -105,7 +105,7 @@ public class RemoteTests
     }
 
     [Fact]
-    public void J11_DebugPanel_TraceStartThenSendToItself()
+    public void DebugPanel_TraceStartThenSendToItself()
     {
         string[] arrFile = Ui.WriteDat(Ui.TempDir());
         Ui.Run(new[] { "Debug=1", "Interval=1" }, frm =>

@@ -126,7 +126,7 @@ static class Ui
         Application.DoEvents();
     }
 
-    /// <summary>J1 path: drops the files on the list and waits for the worker to load them.</summary>
+    /// <summary>Drops the files on the list and waits for the worker to load them.</summary>
     public static clsThreadFunc Drop(fmMain frm, string[] arrFile)
     {
         clsThreadFunc cThread = Get<clsThreadFunc>(frm, "_cThread");
@@ -137,7 +137,7 @@ static class Ui
         return cThread;
     }
 
-    /// <summary>J2 path: types the point and presses Set.</summary>
+    /// <summary>Types the point and presses Set.</summary>
     public static void SetPoint(fmMain frm, decimal dPoint)
     {
         Get<NumericUpDown>(frm, "ntbPoint").Value = dPoint;
