@@ -16,8 +16,6 @@ namespace NorleTor
         private fmAnaPlt _frmOwner;
         private emSettingMode _emSet;
         private clsSettingInfo _cSet;
-        private double[] _arrDataX;
-        private bool _bDebug;
 
         #region コントロール
         private TableLayoutPanel tlpMain;
@@ -62,8 +60,6 @@ namespace NorleTor
             _frmOwner = frmOwner;
             _emSet = emSet;
             _cSet = cSet;
-            _arrDataX = arrDataX ?? new double[0];
-            _bDebug = bDebug;
 
             InitializeComponent(sLabelX, bLogX, bLogY);
             SetControl();

@@ -32,11 +32,6 @@ namespace PointPickViewer
         private string _y_title = "";
         private string _z_title = "";
 
-        /// <summary>Pythonシステムのスレッド</summary>
-        private IntPtr _threadState = IntPtr.Zero;
-        /// <summary>GILのステータス</summary>
-        private IntPtr _gilState = IntPtr.Zero;
-
         [DllImport("user32.dll")]
         public static extern IntPtr FindWindowEx(IntPtr hwndParent, IntPtr hwndChildAfter, string lpszClass, string lpszWindow);
 
@@ -327,7 +322,7 @@ namespace PointPickViewer
                     PythonEngine.Initialize();
                     // BeginAllowThreads releases the GIL held since Initialize for good, so every
                     // plot thread takes it only in the Py.GIL() block below.
-                    _threadState = PythonEngine.BeginAllowThreads();
+                    PythonEngine.BeginAllowThreads();
                 }
             }
             #endregion Initializing
