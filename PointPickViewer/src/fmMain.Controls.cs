@@ -458,20 +458,17 @@ namespace PointPickViewer
 					double dYStart = m_cMainYRange.Min;
 					double dYEnd = m_cMainYRange.Max;
 
-					double dXResetMax = 0;
 					double dXResetMin = 0;
-					double dXMax = 0;
-					double dXMin = 0;
-					GetAllRangeX(ref dXResetMax, ref dXResetMin, ref dXMax, ref dXMin);
-					// clsDblRange is built here with (max, min), the reverse of the (min, max)
-					// order used elsewhere in this file.
-					clsDblRange cXRange = new clsDblRange(dXResetMax, dXResetMin);
-					clsDblRange cYRange = new clsDblRange(dXMax, dXMin);
+					double dXResetMax = 0;
+					double dXLogMin = 0;
+					double dXLogMax = 0;
+					GetAllRangeX(ref dXResetMin, ref dXResetMax, ref dXLogMin, ref dXLogMax);
+					clsDblRange cXRange = new clsDblRange(dXResetMin, dXResetMax);
 					// Only when both X bounds are unset are they filled from the full data range,
 					// so the dialog shows real numbers.
 					if (!clsImgAggrPrj.clsCommonUtil.checkDoubleValueEnable(dXStart) && !clsImgAggrPrj.clsCommonUtil.checkDoubleValueEnable(dXEnd))
 					{
-						GetAllRangeX(ref dXStart, ref dXEnd, ref dXMax, ref dXMin);
+						GetAllRangeX(ref dXStart, ref dXEnd, ref dXLogMin, ref dXLogMax);
 					}
 
 					fmPlotSetting frmPlot = new fmPlotSetting(cXRange, m_cYRangeReset, dXStart, dXEnd, dYStart, dYEnd, m_bLogX, m_bLogY, m_sColormap, m_bColormapReverse);
