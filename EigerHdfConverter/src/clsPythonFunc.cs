@@ -79,11 +79,6 @@ namespace NorleTor
                 {
                     var v = sEnvVarPYTHONNET_PYDLL .ToString();
                     _BeforeEnvironmentalVariables = v;
-                    if ( ! v.Equals(sPyHomDll))
-                    {
-                        //python?.dll
-                        sSetEnvVarPYTHONNET_PYDLL = sPyHomDll;
-                    }
                 }
                 // Must be set before PythonEngine.Initialize, which reads it when loading the
                 // runtime.

@@ -632,15 +632,7 @@ namespace AzimuthalIntensityHistogram
                 }
 
                 double dTmp = Math.Log10(dValue);
-                double dPower = 0;
-                if (bMinus)
-                {
-                    dPower = Math.Floor(dTmp);
-                }
-                else
-                {
-                    dPower = Math.Floor(dTmp);
-                }
+                double dPower = Math.Floor(dTmp);
 
                 double dMultip = Math.Pow(10, -dPower);
 
