@@ -140,8 +140,7 @@ namespace NorleTor
 
             string sStdOut = "";
             string sStdErr = "";
-            // Up to 10 attempts, each counted only after a PID has been returned and followed by a
-            // 1-second wait before the liveness check.
+            // Up to 10 attempts; one that returns a PID waits 1 second before the liveness check.
             int iTryCount = 10;
             int iTryCnt = 0;
             bool bTryCheck = true;
@@ -150,8 +149,6 @@ namespace NorleTor
 
             ServerPid = -1;
 
-            // A start that gives no PID (iSpid < 0) does not count as an attempt, so a start that
-            // keeps failing loops forever.
             while (bTryCheck == true)
             {
                 //RawDataTrace2 -External True -Location 32000,32001 -ParentPID 12101 -Process "ECAT" -Marshal 32000
@@ -173,12 +170,12 @@ namespace NorleTor
                         bTryCheck = false;
                         bRet = true;
                     }
+                }
 
-                    iTryCnt++;
-                    if (iTryCnt >= iTryCount)
-                    {
-                        bTryCheck = false;
-                    }
+                iTryCnt++;
+                if (iTryCnt >= iTryCount)
+                {
+                    bTryCheck = false;
                 }
             }
 

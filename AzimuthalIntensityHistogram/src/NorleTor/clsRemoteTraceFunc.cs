@@ -135,7 +135,7 @@ namespace NorleTor
             String sErrMsg = "";
 
             // After a PID is obtained, each pass waits one second and then checks the process.
-            // Only passes that yield a PID count toward the limit of 10.
+            // Every pass counts toward the limit of 10.
             int iWaitCnt = 10;
             int iChkCnt = 0;
             bool bLoop = true;
@@ -160,12 +160,12 @@ namespace NorleTor
                         bLoop = false;
                         bRet = true;
                     }
+                }
 
-                    iChkCnt++;
-                    if (iChkCnt >= iWaitCnt)
-                    {
-                        bLoop = false;
-                    }
+                iChkCnt++;
+                if (iChkCnt >= iWaitCnt)
+                {
+                    bLoop = false;
                 }
             }
 
