@@ -37,8 +37,7 @@ namespace NorleTor
         private bool _bRedirect;
 
         /// <summary>
-        /// Next command index for timer mode. It only moves forward and is never reset here, so a
-        /// second timer run must not reuse this instance without resetting it.
+        /// Next command index for timer mode. StartProcess resets it, and each tick moves it forward.
         /// </summary>
         private int _iExecIndex;
 
@@ -117,6 +116,7 @@ namespace NorleTor
 
             ExecDone = false;
             ComplatedCount = 0;
+            _iExecIndex = 0;
             ProcessStop = false;
             OperationStatus = emOperationStatus.InOperation;
 

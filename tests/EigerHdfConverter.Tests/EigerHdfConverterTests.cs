@@ -375,6 +375,20 @@ with h5py.File(d + '/pair_master.h5', 'a') as f:
         }
 
         [Fact]
+        public void T7_Process_manager_runs_the_commands_of_a_second_timer_run()
+        {
+            clsProcessManagerFunc cManage = new clsProcessManagerFunc("/bin/sh", 2, 100);
+            foreach (string sName in new[] { "first", "second" })
+            {
+                string sFile = Path.Combine(_sDir, sName);
+                cManage.SetProcessStatus(new[] { "-c \"touch " + sFile + "\"" });
+                cManage.StartProcess(true, false, true);
+                Pump(() => cManage.ExecDone, 10000);
+                Assert.True(File.Exists(sFile), sName);
+            }
+        }
+
+        [Fact]
         public void T9_Close_removes_the_work_folder_restores_the_environment_and_stops_Python()
         {
             string sWork = Path.Combine(_sDir, "work");
