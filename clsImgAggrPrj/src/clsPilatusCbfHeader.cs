@@ -434,12 +434,12 @@ namespace clsImgAggrPrj
         }
 
         /// <summary>
-        /// The element count is set to the same value as the compressed byte count.
+        /// The element count is the pixel count, Width times Height, as set by SetParam.
         /// </summary>
         public void SetBinarySize(long lBinarySize)
         {
             BinarySize = lBinarySize;
-            BinaryNumElements = lBinarySize;
+            BinaryNumElements = Width * Height;
         }
 
         public void SetDetector(string sDetector)

@@ -62,6 +62,7 @@ namespace clsImgAggrPrj.Tests
             Assert.Equal(5, cRead.Width);
             Assert.Equal(4, cRead.Height);
             Assert.Equal(arr, cRead.arrData);
+            Assert.Equal(20L, cRead.HeaderData.BinaryNumElements);
         }
 
         [Fact]
