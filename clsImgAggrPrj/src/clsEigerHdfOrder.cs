@@ -71,10 +71,10 @@ namespace clsImgAggrPrj
         }
         public clsEigerHdfOrder Clone()
         {
-            // Reuses the constructor, so the stMainOrder gets a new Files array. The per-file
-            // Datalists and Indexes arrays are shared, and AddItem changes them in place, which
-            // also affects the original.
-            return new clsEigerHdfOrder(Id, AverageId, ProcessUnit, IsMask, IsNormalize, IsDark, FileName, IsSerialOutput, Order);
+            // Each file gets its own Datalists array, so AddItem on the copy leaves the original's
+            // Indexes as they are.
+            stEigerFileInfo[] arrFiles = Order.Files?.Select(f => new stEigerFileInfo(f.Id, f.File, f.Datalists)).ToArray();
+            return new clsEigerHdfOrder(Id, AverageId, ProcessUnit, IsMask, IsNormalize, IsDark, FileName, IsSerialOutput, new stMainOrder(Order.Id, arrFiles));
         }
 
         object ICloneable.Clone()
