@@ -52,8 +52,8 @@ namespace NorleTor
 
         private void Init()
         {
-            // Controls are filled before handlers are attached, so setting nudTo.Value in
-            // InitControl raises no ValueChanged.
+            // Controls are filled before handlers are attached. The target is checked and
+            // confirmed only by the Set button, so the spinner can be stepped freely.
             InitControl();          //Contorolの初期化
             InitEvent();            //Eventの紐づけ
 
@@ -85,8 +85,6 @@ namespace NorleTor
         {
             nudTo.Enter += clsGuiUtil.control_Enter;        //Enter
             nudTo.Leave += clsGuiUtil.control_Leave;        //Leave
-
-            nudTo.ValueChanged += nudTo_ValueChanged;
 
             btnSet.Click += btnSet_Click;
             btnCancel.Click += btnCancel_Click;

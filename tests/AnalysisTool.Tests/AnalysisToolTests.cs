@@ -222,6 +222,20 @@ namespace AnalysisTool.Tests
         }
 
         [Fact]
+        public void MoveAsksOnlyWhenSetIsPressed()
+        {
+            fmMove frm = new fmMove(3, 10);
+            Answer("Yes", f =>
+            {
+                NumericUpDown nud = (NumericUpDown)Get(f, "nudTo");
+                f.BeginInvoke((Action)(() => { nud.UpButton(); nud.UpButton(); ((Button)Get(f, "btnSet")).PerformClick(); }));
+                return true;
+            }, () => frm.ShowDialog());
+            Assert.Equal(new[] { "Move data to a specified index?\r\n003-->005" }, _arrMsg);
+            Assert.Equal(5, frm.ToIndex);
+        }
+
+        [Fact]
         public void CaptureFailurePutsTheChartBack()
         {
             fmAnaPlt frm = OpenPlot("btnLnY_Click", WriteDat("a.dat", 1000));
