@@ -168,10 +168,6 @@ namespace NorleTor
             DialogResult = DialogResult.Cancel;
             Close();
         }
-        private void nudTo_ValueChanged(object sender, EventArgs e)
-        {
-            btnSet_Click(null, null);
-        }
         /// <summary>
         /// Clean up any resources being used.
         /// </summary>
