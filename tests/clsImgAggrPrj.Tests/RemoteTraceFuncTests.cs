@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
@@ -13,7 +12,7 @@ namespace clsImgAggrPrj.Tests
         public void Server_that_cannot_start_is_given_up_after_ten_tries()
         {
             bool bRet = true;
-            List<string> arrMsg = new List<string>();
+            int iBoxes = 0;
             // The start runs on its own thread, so a start that never gives up fails the Join.
             Thread th = new Thread(() =>
             {
@@ -22,7 +21,7 @@ namespace clsImgAggrPrj.Tests
                 {
                     foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.GetType().Name == "MessageBoxForm").ToList())
                     {
-                        arrMsg.Add(f.Text);
+                        iBoxes++;
                         f.Close();
                     }
                 };
@@ -35,7 +34,7 @@ namespace clsImgAggrPrj.Tests
 
             Assert.True(th.Join(60000));
             Assert.False(bRet);
-            Assert.Equal(10, arrMsg.Count);
+            Assert.Equal(10, iBoxes);
         }
     }
 }
